@@ -71,7 +71,7 @@ namespace Solitaire
             // Size.
             if (Input.GetKeyDown(KeyCode.KeypadPlus))
             {
-                for (int i = 0; i < (int)CurrencyTypes.Size; i++)
+                for (int i = 0; i < (int)CurrencyTypes.EnumCount; i++)
                 {
                     ProfilesController.Instance.CurrentProfile.AddCurrency((CurrencyTypes)i, 500);
                 }
@@ -80,7 +80,7 @@ namespace Solitaire
             {
                 // Each trophy from TrophiesType1 onward gets its full QuantityToGet added, then
                 // CheckAllTrophies runs once after the loop.
-                for (int i = (int)TrophiesTypes.TrophiesType1; i < (int)TrophiesTypes.Size; i++)
+                for (int i = (int)TrophiesTypes.TrophiesType1; i < (int)TrophiesTypes.EnumCount; i++)
                 {
                     ProfilesController.Instance.CurrentProfile.IncreaseTrophyQuanity((TrophiesTypes)i, ProfilesController.Instance.CurrentProfile.GetTrophy((TrophiesTypes)i).QuantityToGet);
                 }

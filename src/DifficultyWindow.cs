@@ -32,7 +32,7 @@ namespace Solitaire
         /// </summary>
         private void OnEnable()
         {
-            if (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.None)
+            if (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Blank)
             {
                 ProfilesController.Instance.CurrentProfile.DifficultyMode = DifficultyModeTypes.Casual;
             }

@@ -330,12 +330,12 @@ namespace Solitaire
                 if (IsForceClick)
                 {
                     //Проигрывание скила
-                    UsingEvent.MainEvent();
+                    UsingEvent.MainEvent.Invoke();
                 }
                 //если надо обычная логическая цепоочка выполнения
                 else
                 {
-                    UsingEvent.MainEvent();
+                    UsingEvent.MainEvent.Invoke();
 
                     //Уменьшение количества userCount на один
                     ProfilesController.Instance.CurrentProfile.SetCurrentSkillCountWithId(Id, ProfilesController.Instance.CurrentProfile.GetCurrentSkillCountWithId(id) - 1);

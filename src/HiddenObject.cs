@@ -1,5 +1,4 @@
 using Spine.Unity;
-using UITools;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;

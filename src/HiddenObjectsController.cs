@@ -402,7 +402,7 @@ namespace Solitaire
 
                 // Difficulty enum values map to buttons offset by one, with NoneType below the
                 // first. An unset difficulty is saved as 1 when the menu first opens.
-                if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.NoneType)
+                if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.Blank)
                 {
                     for (int i = 0; i < DifficultyMultipleButtonsStates.Count; i++)
                     {

@@ -50,7 +50,7 @@ namespace Solitaire
         {
             // With no character chosen yet, the opening dialog comes first and the tutorial check
             // is skipped. The picker shows right away only when no dialog ended up active.
-            if (ProfilesController.Instance.CurrentProfile.SelectedDialogCharacter == DialogCharacters.NoneType)
+            if (ProfilesController.Instance.CurrentProfile.SelectedDialogCharacter == DialogCharacters.Blank)
             {
                 DialogsController.Instance.EnablePage("Initial Dialogue");
 

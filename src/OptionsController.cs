@@ -267,7 +267,7 @@ namespace Solitaire
                 CursorToggle.isOn = ProfilesController.Instance.CurrentProfile.IsCursorEnable;
 
                 // A profile with no difficulty yet gets mode 1, which is saved immediately.
-                if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.None)
+                if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.Blank)
                 {
                     for (int i = 0; i < DifficultyMultipleButtonsStates.Count; i++)
                     {

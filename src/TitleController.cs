@@ -74,7 +74,7 @@ namespace Solitaire
         /// </summary>
         public void RequestPlay()
         {
-            if (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.None)
+            if (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Blank)
             {
                 DifficultyWindowObject.SetActive(true);
             }
