@@ -341,7 +341,7 @@ namespace Solitaire
             // Fill dialogs
             for (int i = 0; i < Game.Instance.DialogsCount; ++i)
             {
-                profile.DialogsShowedStates.Add(new AchievedObject(i, false));
+                profile.DialogsShowedStates.Add(new AchievedObject(i + 1, false));
             }
 
             // Fill tutorial pages
