@@ -4,7 +4,7 @@ using UnityEngine;
 using Solitaire;
 
 /// <summary>
-/// Checking tool: loads levels 1 to 200 from Resources and logs those with no temp effects and
+/// Checking tool: loads each world's levels from Resources and logs those with no temp effects and
 /// those that contain resources.
 /// </summary>
 public class WorkshopController : MonoBehaviour
@@ -15,11 +15,11 @@ public class WorkshopController : MonoBehaviour
         StringReader reader;
         GameplayLevel gameplayLevel; 
 
-        // Expects level assets named "Levels/1" through "Levels/200"; if one is absent,
-        // Resources.Load returns null and ToString throws, which stops the rest of the loop.
-        for (int i = 0; i < 200; i++)
+        // Reads "Levels/World W/Level L" for Game's worlds and levels, as GameplayController.LoadLevel
+        // does; if one is absent, Resources.Load returns null and ToString throws, stopping the loop.
+        for (int i = 0; i < Game.Instance.WorldCount * Game.Instance.LevelInWorldCount; i++)
         {
-            reader = new StringReader(Resources.Load<TextAsset>("Levels/" + (i + 1)).ToString());
+            reader = new StringReader(Resources.Load<TextAsset>("Levels/World " + (i / Game.Instance.LevelInWorldCount + 1) + "/Level " + (i % Game.Instance.LevelInWorldCount + 1)).ToString());
             gameplayLevel = (GameplayLevel)serializer.Deserialize(reader);
             if(gameplayLevel.TempEffectsIDInLevel.Count == 0)
             {

@@ -165,6 +165,6 @@ namespace UnityHost
         }
 
         /// <summary>Every live component of the type in the loaded scenes, active or not.</summary>
-        public static IEnumerable<T> All<T>() => Engine.Objects.Where(g => !g.isDestroyed && !g.isAsset).SelectMany(g => g.GetComponents<T>());
+        public static IEnumerable<T> All<T>() => Engine.Objects.Where(g => !g.isDestroyed && !g.transform.root.gameObject.isAsset).SelectMany(g => g.GetComponents<T>());
     }
 }

@@ -146,6 +146,7 @@ namespace TMPro
     {
         public string text { get; set; } = "";
         public float fontSize { get; set; } = 36f;
+        public void SetText(string value) => text = value;
     }
 
     public class TextMeshProUGUI : TMP_Text { }

@@ -55,6 +55,8 @@ namespace UnityEngine
             QuitRequested = false;
             Input.Clear();
             Physics2D.Clear();
+            Screen.SetResolution(1366, 768, true);
+            Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
         }
 
         internal static IEnumerable<GameObject> AllLiveObjects() => Objects.Where(g => !g.isDestroyed && !g.isAsset);

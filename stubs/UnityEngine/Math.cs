@@ -4,6 +4,7 @@ using System;
 
 namespace UnityEngine
 {
+    [Serializable]
     public struct Vector2
     {
         public float x, y;
@@ -25,6 +26,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2})";
     }
 
+    [Serializable]
     public struct Vector3
     {
         public float x, y, z;
@@ -62,6 +64,7 @@ namespace UnityEngine
         public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
     }
 
+    [Serializable]
     public struct Quaternion
     {
         public float x, y, z, w;
@@ -79,6 +82,7 @@ namespace UnityEngine
         }
         public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
 
+        [System.Xml.Serialization.XmlIgnore]
         public Vector3 eulerAngles
         {
             get
@@ -130,6 +134,7 @@ namespace UnityEngine
         public override string ToString() => eulerAngles.ToString();
     }
 
+    [Serializable]
     public struct Color
     {
         public float r, g, b, a;

@@ -18,7 +18,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) yield return f;
                 }
             }
@@ -159,7 +159,13 @@ namespace UnityEngine
                 case string _:
                     return value;
                 case Delegate d:
-                    return d.Target != null && map.TryGetValue(d.Target, out object target) ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d;
+                {
+                    // A lambda's captured objects (a persistent call's target and argument) point into the clone too.
+                    object target = d.Target;
+                    if (target != null && target.GetType().IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false)) target = CloneValue(target, map);
+                    else if (target != null && map.TryGetValue(target, out object remapped)) target = remapped;
+                    return target != d.Target ? Delegate.CreateDelegate(d.GetType(), target, d.Method) : d;
+                }
             }
             Type type = value.GetType();
             if (type.IsValueType || type.IsPointer) return value;
@@ -178,7 +184,7 @@ namespace UnityEngine
                 foreach (object item in (IList)value) list.Add(CloneValue(item, map));
                 return list;
             }
-            if (value is UnityEventBase || type.GetCustomAttribute<SerializableAttribute>() != null && type.Assembly != typeof(object).Assembly)
+            if (value is UnityEventBase || type.IsDefined(typeof(System.Runtime.CompilerServices.CompilerGeneratedAttribute), false) || type.GetCustomAttribute<SerializableAttribute>() != null && type.Assembly != typeof(object).Assembly)
             {
                 object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(value, null);
                 map[value] = copy;

@@ -1,0 +1,9 @@
+namespace Example
+{
+    public static class GameplayScene
+    {
+        public static void Create()
+        {
+        }
+    }
+}

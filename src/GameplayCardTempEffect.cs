@@ -1,0 +1,49 @@
+using System.Collections;
+using UnityEngine;
+
+namespace Solitaire
+{
+    /// <summary>
+    /// A temporary effect put on a card during a level (GameplayController.CreatingTempEffect). It
+    /// shows on the card and ends by itself after LifeTime seconds.
+    /// </summary>
+    public class GameplayCardTempEffect : MonoBehaviour
+    {
+        [SerializeField] private CardTempEffects effect;
+        [Space]
+        [SerializeField] private GameplayCard cardOwner;
+        [Space]
+        [SerializeField] private SpriteRenderer cardTempEffectSpriteRenderer;
+        /// <summary>
+        /// Kept below the controller's shortest spawn pause (15 s), so one temp effect ends before
+        /// the next is placed and the picker always finds a free card.
+        /// </summary>
+        [Space]
+        [SerializeField] private float lifeTime = 10f;
+
+        //Геттеры и Сеттеры
+        public CardTempEffects Effect { get { return effect; } set { effect = value; } }
+        public GameplayCard CardOwner { get { return cardOwner; } set { cardOwner = value; } }
+        public SpriteRenderer CardTempEffectSpriteRenderer { get { return cardTempEffectSpriteRenderer; } set { cardTempEffectSpriteRenderer = value; } }
+        public float LifeTime { get { return lifeTime; } set { lifeTime = value; } }
+
+        //Методы
+        public void Initialize(GameplayCard cardOwner, CardTempEffects effect)
+        {
+            CardOwner = cardOwner;
+            Effect = effect;
+            CardTempEffectSpriteRenderer.sprite = Resources.Load<Sprite>("Textures/Temp Effects/" + Effect.ToString());
+
+            gameObject.SetActive(true);
+            StopAllCoroutines();
+            StartCoroutine(Living());
+        }
+        private IEnumerator Living()
+        {
+            yield return new WaitForSeconds(LifeTime);
+
+            CardOwner.TempEffect = null;
+            gameObject.SetActive(false);
+        }
+    }
+}

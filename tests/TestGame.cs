@@ -1,0 +1,86 @@
+// Starts the game as a user does, at the Loader scene with a fresh persistent folder, and finds
+// what a user would see. Tests run one at a time: the engine stand-in is one per process.
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Win32;
+using Solitaire;
+using UnityEngine;
+using UnityHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class TestGame
+    {
+        /// <summary>Starts at Loader; with a folder given, the persistent data found there is kept.</summary>
+        public static string Start(string persistent = null)
+        {
+            Host.Reset();
+            persistent ??= Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(persistent);
+            Host.PersistentDataPath = persistent;
+            WindowsState.Directory = persistent;
+            UnityEngine.Random.InitState(7);
+            Example.Scenes.Register();
+            Host.Start("Loader");
+            return persistent;
+        }
+
+        /// <summary>Starts and skips the splash screens with a key until the title shows.</summary>
+        public static string StartToTitle(string persistent = null)
+        {
+            string folder = Start(persistent);
+            Assert.True(Host.RunUntil(() =>
+            {
+                if (Host.ActiveScene == "Loader" && Host.Time > 0.1f) Host.PressKey(KeyCode.Space);
+                return Host.ActiveScene == "Title" && !LoadingScreen.Instance.LoadingObject.activeSelf;
+            }, 30f), "the title screen did not show");
+            return folder;
+        }
+
+        /// <summary>Starts, makes a profile with the default name and comes to the title.</summary>
+        public static string StartWithProfile()
+        {
+            string folder = StartToTitle();
+            Click(Find("Create Profile Window/Add"));
+            return folder;
+        }
+
+        /// <summary>An object of the loaded scenes by a path whose first part names any object, e.g. "Create Profile Window/Add".</summary>
+        public static GameObject Find(string path)
+        {
+            string[] parts = path.Split('/');
+            foreach (GameObject root in Host.All<Transform>().Select(t => t.gameObject))
+            {
+                if (root.name != parts[0]) continue;
+                Transform found = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts.Skip(1)));
+                if (found != null) return found.gameObject;
+            }
+            throw new InvalidOperationException("no object at " + path);
+        }
+
+        /// <summary>Clicks and lets the frame that delivers it run.</summary>
+        public static void Click(GameObject target)
+        {
+            Host.Click(target);
+            Host.Step();
+        }
+
+        public static void Key(KeyCode key)
+        {
+            Host.PressKey(key);
+            Host.Step();
+        }
+
+        /// <summary>Loads a scene through the loading screen, as the game does, and waits for it.</summary>
+        public static void WaitForScene(string scene, float seconds = 20f)
+        {
+            Assert.True(Host.RunUntil(() => Host.ActiveScene == scene && !LoadingScreen.Instance.LoadingObject.activeSelf, seconds), "scene " + scene + " did not show");
+        }
+
+        public static Profile Profile => ProfilesController.Instance.CurrentProfile;
+    }
+}
