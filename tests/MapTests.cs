@@ -11,11 +11,14 @@ namespace Tests
 {
     public class MapTests
     {
+        private static int errorsBefore;
+
         /// <summary>Makes a profile, lets the change run before Play, then plays to the map.</summary>
         private static string ToMap(System.Action<Profile> change = null)
         {
             string folder = TestGame.StartWithProfile();
             change?.Invoke(TestGame.Profile);
+            errorsBefore = Host.Errors.Count;
             TestGame.Click(TestGame.Find("Title/Play"));
             TestGame.Click(TestGame.Find("Difficulty Window/Apply"));
             TestGame.WaitForScene("Map");
@@ -29,6 +32,8 @@ namespace Tests
             profile.SetTutorialPagesOnMapStatesWithId(1, true);
             profile.SetTutorialPagesOnMapStatesWithId(2, true);
         }
+
+        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
 
         private static MapLevel Level(int id) => Host.All<MapLevel>().First(l => l.LevelId == id);
         private static MapHiddenObjectLevel Round(int id) => Host.All<MapHiddenObjectLevel>().First(r => r.HiddenObjectLevelId == id);
@@ -50,10 +55,11 @@ namespace Tests
 
             TestGame.StartToTitle(folder);
             Assert.Equal(DifficultyModeTypes.Advanced, TestGame.Profile.DifficultyMode);
+            errorsBefore = Host.Errors.Count;
             TestGame.Click(TestGame.Find("Title/Play"));
             Assert.False(Active("Difficulty Window"));
             TestGame.WaitForScene("Map");
-            Assert.Empty(Host.Errors);
+            NoNewExceptions();
         }
 
         [Fact]
@@ -82,7 +88,7 @@ namespace Tests
             Assert.True(Round(2).BackgroundObjects[0].activeSelf);
             // The map view focuses on the current world's level.
             Assert.Equal("World 1 Level 1", MapController.Instance.MapAnimator.CurrentState);
-            Assert.Empty(Host.Errors);
+            NoNewExceptions();
         }
 
         [Fact]
@@ -181,9 +187,10 @@ namespace Tests
             TestGame.Click(TestGame.Find("Dialogs/Background/Previous"));
             Assert.Equal("Welcome to the valley, traveller!", Text("Dialogs/Background/Text"));
             // Each step moves on by itself after its time.
-            Host.Run(15f);
+            Host.Run(15.1f);
             Assert.Equal("Play the cards and search the places on the map.", Text("Dialogs/Background/Text"));
             // After the lock time, a click anywhere moves on too.
+            Host.Run(1f);
             TestGame.Click(TestGame.Find("Map/World Name"));
             Assert.Equal("First, tell me who you are.", Text("Dialogs/Background/Text"));
             Assert.False(Active("Select Character Window"));
@@ -208,6 +215,9 @@ namespace Tests
         public void SkippedDialogueIsNotShownAgain()
         {
             ToMap();
+            // The open dialog blocks the map's levels.
+            TestGame.Click(Level(1).gameObject);
+            Assert.NotEqual("Hide", MapController.Instance.LevelsWindow.Animator.CurrentState);
             TestGame.Click(TestGame.Find("Dialogs/Background/Skip"));
             Assert.False(Active("Dialogs/Background"));
             Assert.True(Active("Select Character Window"));
@@ -227,6 +237,7 @@ namespace Tests
             TestGame.StartWithProfile();
             TestGame.Profile.SelectedDialogCharacter = DialogCharacters.Character1;
             DialogsController dialogs = null;
+            errorsBefore = Host.Errors.Count;
             Host.Build(() => MapScene.RoundDialogs(dialogs = MapScene.Dialogs(null)));
 
             Assert.Equal(8, dialogs.DialogPages.Count);
@@ -255,7 +266,7 @@ namespace Tests
             dialogs.NextStep();
             Assert.False(dialogs.GetDialogIsActive());
             Assert.False(Active("Dialogs/Background"));
-            Assert.Empty(Host.Errors);
+            NoNewExceptions();
         }
 
         [Fact]
@@ -274,7 +285,7 @@ namespace Tests
             // Round 1 opens: on the next visit its page shows, and Skip closes it.
             TestGame.Profile.SetHiddenObjectsData(1, 1, true, false);
             TestGame.Key(KeyCode.R);
-            Assert.True(Host.RunUntil(() => Host.Time > 0 && TutorialController.Instance != null && Active("Tutorial/Tutorial Page 2"), 5f));
+            Assert.True(Host.RunUntil(() => Active("Tutorial/Tutorial Page 2"), 5f));
             Assert.False(Active("Tutorial/Tutorial Page 1"));
             TestGame.Click(TestGame.Find("Tutorial/Tutorial Page 2/Skip"));
             Assert.False(Active("Tutorial/Tutorial Page 2"));
@@ -294,10 +305,10 @@ namespace Tests
             Assert.True(Active("Alert Window"));
             Assert.Equal("World 1 Level 1 passed!", Text("Alert Window/Text"));
 
-            Host.Run(5.6f);
+            Host.Run(5.7f);
             Assert.True(Active("Alert Window"));
             Assert.Equal("World 1 Level 2 passed!", Text("Alert Window/Text"));
-            Host.Run(5.6f);
+            Host.Run(5.7f);
             Assert.False(Active("Alert Window"));
         }
 

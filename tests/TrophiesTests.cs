@@ -208,7 +208,6 @@ namespace Tests
                     Assert.All(w.LevelsData, l => Assert.True(l.IsPassed));
                     Assert.All(w.HiddenObjectsData, h => Assert.True(h.IsPassed));
                 });
-                System.IO.File.WriteAllText("/tmp/probe8.txt", string.Join("\n---\n", Host.Errors));
             });
         }
 
