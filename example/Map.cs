@@ -1,7 +1,8 @@
 // The Map scene: the world map (MapController, LevelsWindow with each world's levels and
 // hidden-object rounds, world tabs), the map's dialog ("Initial Dialogue") and the character
-// choice, the map tutorial pages, the coins panel and the store. The dialog view and the rounds'
-// dialog pages (DialogsCreater, used by the Hidden Objects scene) are built here too.
+// choice, the map tutorial pages, the coins panel and the store. The rounds' dialog pages
+// (DialogsCreater) go with the Hidden Objects scene: it rebuilds its controller's whole page list,
+// which here would drop the map's own page.
 using System.Collections.Generic;
 using Solitaire;
 using UnityEngine;
@@ -13,9 +14,9 @@ namespace Example
 {
     public static class MapScene
     {
-        public const int WorldCount = 2;
-        public const int LevelCount = 4;
-        public const int RoundCount = 2;
+        private const int WorldCount = 2;
+        private const int LevelCount = 4;
+        private const int RoundCount = 2;
 
         public static void Create()
         {
@@ -175,15 +176,12 @@ namespace Example
             }
         }
 
-        /// <summary>The dialog view: its background blocks the scene while a page is open; the
-        /// text, Next, Previous, Skip, and the speakers, each shown with its name by the
-        /// characters' clips.</summary>
-        public static DialogsController Dialogs(Transform parent)
+        /// <summary>The dialog view: its background blocks the map while a page is open; the
+        /// text, Next, Previous and Skip.</summary>
+        private static DialogsController Dialogs(Transform parent)
         {
             DialogsController dialogs = Add<DialogsController>("Dialogs", parent);
-            Animator animator = dialogs.gameObject.AddComponent<Animator>();
-            AnimationEvents events = dialogs.gameObject.AddComponent<AnimationEvents>();
-            dialogs.Animator = animator;
+            dialogs.Animator = dialogs.gameObject.AddComponent<Animator>();
             dialogs.BackgroundImage = Add<Image>("Background", dialogs.transform, false);
             dialogs.BackgroundImage.gameObject.AddComponent<Blocker>();
             Transform background = dialogs.BackgroundImage.transform;
@@ -192,41 +190,7 @@ namespace Example
             Label("Text", dialogs.SkipButtonObject.transform, "dialog_skip_txt");
             Button("Next", background, dialogs.NextStep);
             Button("Previous", background, dialogs.PreviousStep);
-
-            List<GameObject> speakers = new List<GameObject>();
-            for (int c = 1; c <= 2; c++)
-            {
-                GameObject speaker = Obj("Character " + c, background, false);
-                Label("Name", speaker.transform, "character_" + c + "_name");
-                Clip(animator, events, "Character" + c + "Show", () => speaker.SetActive(true));
-                Clip(animator, events, "Character" + c + "Hide", () => speaker.SetActive(false));
-                speakers.Add(speaker);
-            }
-            Clip(animator, events, "Dialogs Idle", () => speakers.ForEach(s => s.SetActive(false)));
             return dialogs;
-        }
-
-        /// <summary>The hidden-object rounds' pages (ids 1..8), built from the dialogs text by
-        /// DialogsCreater when it is enabled. It rebuilds the controller's whole page list, so it
-        /// goes with the Hidden Objects scene's dialogs, not with the map's "Initial Dialogue".</summary>
-        public static DialogsCreater RoundDialogs(DialogsController dialogs)
-        {
-            DialogsCreater creater = dialogs.gameObject.AddComponent<DialogsCreater>();
-            creater.DialogsController = dialogs;
-            creater.DialogsObject = Resources.Load("Dialogs/Dialogs");
-            creater.CharactersNames = new List<string> { "MainCharacter", "NPC" };
-            creater.CharactersIdentifications = new List<string> { "MainCharacter", "NPC" };
-            for (int i = 1; i <= 2 * WorldCount * RoundCount; i++) creater.Backgrounds.Add(Resources.Load<Sprite>("Textures/Dialogs/Background " + i));
-            creater.BackgroundColor = Color.white;
-            return creater;
-        }
-
-        private static void Clip(Animator animator, AnimationEvents events, string state, UnityAction action)
-        {
-            CustomEvent clipEvent = new CustomEvent { Name = state, MainEvent = new UnityEvent() };
-            clipEvent.MainEvent.AddListener(action);
-            events.Events.Add(clipEvent);
-            animator.AddClipEvent(state, 0f, "EnableEventWithName", state);
         }
     }
 }

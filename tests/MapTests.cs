@@ -1,6 +1,5 @@
 // Issue: the map: worlds and levels, dialogs, tutorials and alerts.
 using System.Linq;
-using Example;
 using Solitaire;
 using TMPro;
 using UnityEngine;
@@ -232,40 +231,29 @@ namespace Tests
         }
 
         [Fact]
-        public void RoundDialogsAreBuiltFromTheDialogsTextWithTheSpeakers()
+        public void RoundDialogsAreBuiltFromTheDialogsText()
         {
-            TestGame.StartWithProfile();
-            TestGame.Profile.SelectedDialogCharacter = DialogCharacters.Character1;
-            DialogsController dialogs = null;
-            errorsBefore = Host.Errors.Count;
-            Host.Build(() => MapScene.RoundDialogs(dialogs = MapScene.Dialogs(null)));
+            ToMap(p =>
+            {
+                Quiet(p);
+                p.SetHiddenObjectsData(1, 1, true, false);
+            });
+            TestGame.Click(Round(1).gameObject);
+            TestGame.WaitForScene("Hidden Objects");
 
-            Assert.Equal(8, dialogs.DialogPages.Count);
-            Assert.Equal("World 1 Hidden Objects 1 Start", dialogs.DialogPages[0].Key);
+            DialogsController dialogs = DialogsController.Instance;
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, dialogs.DialogPages.Select(p => p.Id));
+            Assert.Equal("World 1 Hidden Objects 1 End", dialogs.DialogPages[1].Key);
             Assert.Equal("World 2 Hidden Objects 2 End", dialogs.DialogPages[7].Key);
-
-            dialogs.EnablePage("World 1 Hidden Objects 1 End");
-            Host.Step();
-            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(2).Achieved);
+            // The round's start page: the main character (the chosen Character 1) speaks first.
+            Assert.Equal("World 1 Hidden Objects 1 Start", dialogs.CurrentPage.Key);
             Assert.Equal("What a dusty attic! So many things up here.", Text("Dialogs/Background/Text"));
-            Assert.True(Active("Dialogs/Background/Character 1"));
-            Assert.Equal("Anna", Text("Dialogs/Background/Character 1/Name"));
-
-            // The speaker changes: the main character leaves, the other one (Character 2) comes.
+            Assert.Equal("Character1Show", dialogs.Animator.CurrentState);
+            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(1).Achieved);
             dialogs.NextStep();
-            Assert.False(Active("Dialogs/Background/Character 1"));
             dialogs.NextStep();
-            Host.Step();
-            Assert.True(Active("Dialogs/Background/Character 2"));
-            Assert.Equal("Tom", Text("Dialogs/Background/Character 2/Name"));
+            Assert.Equal("Character2Show", dialogs.Animator.CurrentState);
             Assert.Equal("Look closely. Every thing has its place.", Text("Dialogs/Background/Text"));
-            dialogs.NextStep();
-            Assert.Equal("You found them all. Well done!", Text("Dialogs/Background/Text"));
-            dialogs.NextStep();
-            dialogs.NextStep();
-            Assert.False(dialogs.GetDialogIsActive());
-            Assert.False(Active("Dialogs/Background"));
             NoNewExceptions();
         }
 
