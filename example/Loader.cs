@@ -150,6 +150,7 @@ namespace Example
         {
             StoreController store = Add<StoreController>("Store");
             GameObject window = Window("Store Window", store.transform);
+            window.AddComponent<Window>();
             Set(store, "storeWindowObject", window);
             ScrollRect scroll = Add<ScrollRect>("Items", window.transform);
             scroll.horizontal = true;
@@ -206,6 +207,7 @@ namespace Example
             CustomEvent next = new CustomEvent { Name = "Next", MainEvent = new UnityEngine.Events.UnityEvent() };
             next.MainEvent.AddListener(controller.ShowNextTrophy);
             events.Events.Add(next);
+            animator.AddClipEvent("Disable", 0.5f, "EnableEvent", 0);
             Set(window, "animator", animator);
             Set(window, "trophy", TrophyView(window.transform, "Trophy", TrophiesTypes.Blank));
             Button("Close", window.transform, window.RequstDisable);
@@ -249,6 +251,7 @@ namespace Example
             CustomEvent next = new CustomEvent { Name = "Next", MainEvent = new UnityEngine.Events.UnityEvent() };
             next.MainEvent.AddListener(alerts.ShowNextAlert);
             events.Events.Add(next);
+            animator.AddClipEvent("Disable", 0.5f, "EnableEvent", 0);
             animator.AddClipEvent("Disable", 0.5f, "Disable");
             Set(alerts, "alertWindowObject", window);
             Set(alerts, "alertWindowText", Text("Text", window.transform));

@@ -101,7 +101,9 @@ namespace UnityEngine
         /// trigger and one on a simulated rigidbody.</summary>
         internal static void Simulate()
         {
-            List<Collider2D> colliders = Engine.Live.OfType<Collider2D>().Where(c => !c.isDestroyed && c.isActiveAndEnabled).ToList();
+            // A collider whose body is not simulated takes no part.
+            List<Collider2D> colliders = Engine.Live.OfType<Collider2D>()
+                .Where(c => !c.isDestroyed && c.isActiveAndEnabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated)).ToList();
             HashSet<(Collider2D, Collider2D)> now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < colliders.Count; i++)
             {
@@ -113,7 +115,7 @@ namespace UnityEngine
                     Collider2D b = colliders[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     Rigidbody2D bBody = b.attachedRigidbody;
-                    if (!(aBody != null && aBody.simulated) && !(bBody != null && bBody.simulated)) continue;
+                    if (aBody == null && bBody == null) continue;
                     if (aBody != null && aBody == bBody) continue;
                     var (bMin, bMax) = b.Box;
                     if (aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y) now.Add((a, b));
