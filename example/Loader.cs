@@ -149,6 +149,9 @@ namespace Example
         private static void Store()
         {
             StoreController store = Add<StoreController>("Store");
+            // The store sits on its own screen-space canvas, whose root Unity places at the screen's
+            // centre; ScrollToNextItem compares the strip's target with this position.
+            store.transform.localPosition = new Vector3(960, 540, 0);
             GameObject window = Window("Store Window", store.transform);
             window.AddComponent<Window>();
             Set(store, "storeWindowObject", window);
@@ -156,9 +159,13 @@ namespace Example
             scroll.horizontal = true;
             scroll.vertical = false;
             scroll.content = (RectTransform)Obj("Content", scroll.transform).transform;
+            // The strip starts at +450 and scrolls to -450 (ScrollRectMover clamps to ±its start x):
+            // base 450, 3 steps of 300, three of the six items in view at a time.
+            scroll.content.localPosition = new Vector3(450, 0, 0);
             ScrollRectMover mover = scroll.gameObject.AddComponent<ScrollRectMover>();
             Set(mover, "scrollRect", scroll);
             Set(store, "scrollRectMover", mover);
+            Set(store, "basePosition", new Vector3(450, 0, 0));
             Set(store, "stepSize", new Vector3(300, 0, 0));
             Set(store, "maxStepCount", 3);
             List<StoreItem> items = new List<StoreItem>();
@@ -175,7 +182,10 @@ namespace Example
                 Set(item, "price", new Currency(CurrencyTypes.Coins, prices[i]));
                 Set(item, "priceText", Text("Price", item.transform));
                 Set(item, "buyButtonObject", StateButton("Buy", item.transform, item.Buy).gameObject);
-                Set(item, "purchasedTextObject", Label("Purchased", item.transform, "store_purchased_txt").gameObject);
+                // Hidden until bought: the joker's Initialize never touches it.
+                GameObject purchased = Label("Purchased", item.transform, "store_purchased_txt").gameObject;
+                purchased.SetActive(false);
+                Set(item, "purchasedTextObject", purchased);
                 Set(item, "openInLevelText", Text("Open In Level", item.transform));
                 Label("Name", item.transform, ids[i] < 0 ? "store_item_joker_name" : "store_item_" + ids[i] + "_name");
                 items.Add(item);
