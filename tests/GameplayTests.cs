@@ -1,0 +1,322 @@
+// The card game (issue 4): a level dealt and played, undo, wild cards, finishing a level and the
+// pause window, each through the Gameplay scene; then the rules they rest on. The deal gives random
+// values, so a test that needs a card to fit (or not) sets that card's value first, as a fixed
+// shuffle would.
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Solitaire;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+
+namespace Tests
+{
+    public class GameplayTests
+    {
+        private static int errorsBefore;
+
+        private static GameplayController C => GameplayController.Instance;
+        private static List<GameplayCard> Field => C.CardsOnThePlayingField;
+        private static GameplayCard Wild => Field.First(c => c.IsWildCard);
+        private static Button Undo => TestGame.Find("Gameplay/Undo").GetComponent<Button>();
+        private static GameObject FinishWindow => TestGame.Find("Gameplay/Finish Window");
+        private static GameObject PauseWindow => TestGame.Find("Gameplay/Pause Window");
+        private static string Text(string path) => TestGame.Find(path).GetComponent<TMP_Text>().text;
+
+        /// <summary>Comes to the level as the map does (the profile's current world and level), and
+        /// waits for the deal to end.</summary>
+        private static string Play(int world, int level, System.Action<Profile> change = null)
+        {
+            string folder = TestGame.StartWithProfile();
+            TestGame.Profile.CurrentWorld = world;
+            TestGame.Profile.CurrentLevel = level;
+            change?.Invoke(TestGame.Profile);
+            errorsBefore = Host.Errors.Count;
+            ScenesController.LoadSceneAsync("Gameplay");
+            TestGame.WaitForScene("Gameplay");
+            WaitForDeal();
+            return folder;
+        }
+
+        /// <summary>Every field card landed, the first deck card turned up, the overlaps found.</summary>
+        private static void WaitForDeal()
+        {
+            Assert.True(Host.RunUntil(() => C.CardsOnThePlayingField.All(c => c.IsPlayable) && C.CardsInCollection.Count == 1 && !C.CardsInCollection[0].IsMove, 20f), "the cards were not dealt");
+            Host.Run(0.1f);
+        }
+
+        /// <summary>Lets the level's scene load again (Restart, Next level) and its cards be dealt.</summary>
+        private static void WaitForReload(GameplayController old)
+        {
+            Assert.True(Host.RunUntil(() => !ReferenceEquals(old, GameplayController.Instance), 5f));
+            WaitForDeal();
+        }
+
+        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
+
+        private static CardValues Next(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
+
+        private static float Face(GameplayCard card) => System.MathF.Round(card.MainElementsObject.transform.localEulerAngles.y);
+
+        private static Vector2 At(GameplayCard card) => card.transform.localPosition;
+
+        /// <summary>An uncovered card that alone covers another one.</summary>
+        private static GameplayCard SoleCover() => Field.First(c => c.IsActive && !c.IsWildCard && c.BottomLyingCards.Any(b => b.TopLyingCards.Count == 1));
+
+        private static string Cards(IEnumerable<GameplayCard> cards) => string.Join("; ", cards.Select(c => c.Suit + " " + c.Value + " " + At(c) + " " + c.IsActive + " " + Face(c) + " " + c.IsInDeck));
+
+        private static string Snapshot() => string.Join(" | ", Cards(C.CardsInDeck), Cards(Field), Cards(C.CardsInCollection), Cards(C.CardsInWildDeck));
+
+        [Fact]
+        public void ALevelIsDealtAndAFittingUncoveredCardIsCollected()
+        {
+            Play(1, 1);
+            Assert.Equal(1, C.CurrentLevel);
+            Assert.Equal(C.Level.CardsStates.Select(s => (Vector2)s.Position), Field.Select(At));
+            Assert.Equal(7, C.CardsInDeck.Count);
+            Assert.Equal("7", Text("Gameplay/Cards Counter"));
+            GameplayCard pile = C.CardsInCollection[0];
+            Assert.Equal(0f, Face(pile));
+            Assert.Equal(pile.Value, C.CurrentCardValue);
+            Assert.All(Field.Where(c => c.Layer == 0), c => Assert.False(c.IsActive));
+            Assert.All(Field.Where(c => c.Layer == 0), c => Assert.Equal(180f, Face(c)));
+
+            GameplayCard card = SoleCover();
+            GameplayCard covered = card.BottomLyingCards.First(b => b.TopLyingCards.Count == 1);
+            GameplayCard wrong = Field.First(c => c.IsActive && !c.IsWildCard && c != card);
+            wrong.Value = Next(Next(C.CurrentCardValue));
+            covered.Value = Next(C.CurrentCardValue);
+            TestGame.Click(wrong.gameObject);
+            TestGame.Click(covered.gameObject);
+            Assert.Contains(wrong, Field);
+            Assert.Contains(covered, Field);
+            Assert.Equal(0, C.Currencies[0].Quantity);
+
+            card.Value = Next(C.CurrentCardValue);
+            TestGame.Click(card.gameObject);
+            Host.Run(1f);
+            Assert.DoesNotContain(card, Field);
+            Assert.Same(card, C.CardsInCollection.Last());
+            Assert.Equal((Vector2)C.CollectedCardPosition, At(card));
+            Assert.Equal(card.Value, C.CurrentCardValue);
+            Assert.Equal(1, C.ComboCollected);
+            Assert.Equal(5, C.Currencies[0].Quantity);
+            Assert.Equal("5", Text("Gameplay/Coins/Quantity"));
+            Assert.True(covered.IsActive);
+            Assert.Equal(0f, Face(covered));
+
+            GameplayCard top = C.CardsInDeck.Last();
+            TestGame.Click(C.CardsInDeck[0].gameObject);
+            Host.Run(1f);
+            Assert.Same(top, C.CardsInCollection.Last());
+            Assert.Equal(6, C.CardsInDeck.Count);
+            Assert.Equal(top.Value, C.CurrentCardValue);
+            Assert.Equal(0f, Face(top));
+            Assert.Equal(0, C.ComboCollected);
+            NoNewExceptions();
+        }
+
+        [Fact]
+        public void UndoPutsEveryCardBackAsItWasBeforeTheMove()
+        {
+            Play(1, 1);
+            Assert.False(Undo.interactable);
+            GameplayCard card = SoleCover();
+            card.Value = Next(C.CurrentCardValue);
+            CardValues current = C.CurrentCardValue;
+            string before = Snapshot();
+
+            TestGame.Click(card.gameObject);
+            Host.Run(1f);
+            Assert.True(Undo.interactable);
+            Assert.NotEqual(before, Snapshot());
+
+            TestGame.Click(Undo.gameObject);
+            Host.Run(0.5f);
+            Assert.Equal(before, Snapshot());
+            Assert.Equal(current, C.CurrentCardValue);
+            Assert.Equal(0, C.ComboCollected);
+            Assert.Equal(16, C.Cards.Count);
+            Assert.False(Undo.interactable);
+            NoNewExceptions();
+        }
+
+        [Fact]
+        public void AWildCardGoesToTheWildDeckAndIsPlayedFromThere()
+        {
+            Play(1, 1);
+            GameplayCard wild = Wild;
+            TestGame.Click(wild.gameObject);
+            Host.Run(1f);
+            Assert.Equal(new[] { wild }, C.CardsInWildDeck);
+            Assert.DoesNotContain(wild, Field);
+            Assert.Equal((Vector2)C.CollectedWildCardPosition, At(wild));
+            Assert.Equal(0, C.ComboCollected);
+            Assert.True(TestGame.Profile.CollectedWildCards.Single().IsWildCard);
+            Assert.Equal(1, TestGame.Profile.GetCollectedWildCardsInLevelsCount(1, 1));
+            Assert.Contains("\"wildCardsCollectedCount\":1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "Profiles")), System.StringComparison.OrdinalIgnoreCase);
+
+            TestGame.Click(wild.gameObject);
+            Host.Run(1f);
+            Assert.Same(wild, C.CardsInCollection.Last());
+            Assert.Empty(C.CardsInWildDeck);
+            Assert.Empty(TestGame.Profile.CollectedWildCards);
+            Assert.Equal(CardValues.Joker, C.CurrentCardValue);
+            Assert.Equal(1, C.ComboCollected);
+            NoNewExceptions();
+        }
+
+        [Fact]
+        public void WithFourWildCardsKeptAWildCardIsCollectedAtOnce()
+        {
+            GameplayCardState joker = new GameplayCardState(Vector3.zero, Quaternion.identity, Quaternion.identity, CardSuits.Clubs, CardValues.Joker, false, true, true, 0, CardEffects.Blank, 0);
+            Play(1, 1, p => { for (int i = 0; i < 4; i++) p.AddWildCardToCollectedWildCards(new GameplayCardState(joker)); });
+            Assert.Equal(4, C.CardsInWildDeck.Count);
+
+            GameplayCard wild = Wild;
+            TestGame.Click(wild.gameObject);
+            Host.Run(1f);
+            Assert.Same(wild, C.CardsInCollection.Last());
+            Assert.Equal(4, C.CardsInWildDeck.Count);
+            Assert.Equal(4, TestGame.Profile.CollectedWildCards.Count);
+            NoNewExceptions();
+        }
+
+        [Fact]
+        public void AnEmptiedFieldTurnsTheDeckIntoCoinsAndCompletesTheLevel()
+        {
+            Play(1, 1);
+            int coinsBefore = TestGame.Profile.GetCurrency(CurrencyTypes.Coins).Quantity;
+            TestGame.Click(Wild.gameObject);
+            // The field in an order it can be taken in, each card one rank above the one before.
+            List<GameplayCard> order = Field.OrderByDescending(c => c.Layer).ToList();
+            CardValues value = C.CurrentCardValue;
+            foreach (GameplayCard card in order)
+            {
+                value = Next(value);
+                card.Value = value;
+            }
+            foreach (GameplayCard card in order) TestGame.Click(card.gameObject);
+            Assert.Empty(Field);
+            Assert.True(Host.RunUntil(() => FinishWindow.activeSelf, 10f));
+            Assert.All(C.CardsInDeck, c => Assert.Equal((Vector2)C.CollectedCardPosition, At(c)));
+
+            // 7 cards taken and 7 deck cards turned into coins, 5 each, times 1 + (7 - 3) / 10.
+            Assert.Equal(98, C.Currencies[0].Quantity);
+            Assert.Equal("98", Text("Finish Window/Coins"));
+            Assert.Equal("7", Text("Finish Window/Best Combo"));
+            Assert.Matches(new Regex(@"^\d\d:\d\d:\d\d$"), Text("Finish Window/Time"));
+            Assert.Equal((coinsBefore + 98).ToString(), Text("Finish Window/Total Coins"));
+            Host.Run(2.5f);
+            Assert.All(C.StarsObjects, s => Assert.True(s.activeSelf));
+            LevelData level = TestGame.Profile.GetLevelData(1, 1);
+            Assert.True(level.IsPassed);
+            Assert.Equal(3, level.StarsCount);
+            Assert.True(TestGame.Profile.GetLevelData(1, 2).IsOpen);
+            Assert.Equal(coinsBefore + 98, TestGame.Profile.GetCurrency(CurrencyTypes.Coins).Quantity);
+
+            GameplayController old = C;
+            TestGame.Click(TestGame.Find("Finish Window/Next Level"));
+            WaitForReload(old);
+            Assert.Equal(2, C.CurrentLevel);
+            Assert.Equal(13, Field.Count);
+            NoNewExceptions();
+        }
+
+        [Theory]
+        [InlineData(7, 0)]
+        [InlineData(2, 1)]
+        [InlineData(1, 2)]
+        public void WithNoMoveLeftTheCompleteButtonGivesStarsByTheCardsLeft(int left, int stars)
+        {
+            Play(1, 1);
+            TestGame.Click(Wild.gameObject);
+            foreach (GameplayCard card in Field) card.Value = CardValues.Ten;
+            foreach (GameplayCard card in C.CardsInDeck) card.Value = CardValues.Seven;
+            if (left < 7)
+            {
+                C.RemoveRandomCards(7 - left);
+                Host.Run(2f);
+            }
+            Assert.Equal(left, Field.Count);
+            while (C.CardsInDeck.Count > 0)
+            {
+                Assert.False(C.CompleteLevelButtonObject.activeSelf);
+                TestGame.Click(C.CardsInDeck.Last().gameObject);
+            }
+            Host.Run(0.5f);
+            Assert.True(C.CompleteLevelButtonObject.activeSelf);
+
+            TestGame.Click(C.CompleteLevelButtonObject);
+            Assert.True(FinishWindow.activeSelf);
+            Host.Run(2.5f);
+            Assert.Equal(stars, C.StarsObjects.Count(s => s.activeSelf));
+            Assert.Equal(stars, TestGame.Profile.GetLevelData(1, 1).StarsCount);
+            // A best combo under the minimal size scales the coins below one: 1 + (0 - 3) / 10.
+            Assert.Equal(System.Convert.ToInt32(5 * (7 - left) * 0.7f), C.Currencies[0].Quantity);
+
+            GameplayController old = C;
+            TestGame.Click(TestGame.Find("Finish Window/Restart"));
+            WaitForReload(old);
+            Assert.Equal(1, C.CurrentLevel);
+            Assert.Equal(1, TestGame.Profile.CurrentLevel);
+            NoNewExceptions();
+        }
+
+        [Fact]
+        public void EscapeOpensThePauseWindowWhoseOptionsAreSaved()
+        {
+            string folder = Play(1, 1);
+            TestGame.Key(KeyCode.Escape);
+            Assert.True(PauseWindow.activeSelf);
+            Assert.True(TestGame.Find("Pause Window/Shirt 1/Border").activeSelf);
+            TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Assert.Equal(7, C.CardsInDeck.Count);
+
+            TestGame.Click(TestGame.Find("Pause Window/Shirt 2"));
+            TestGame.Click(TestGame.Find("Pause Window/Suit 3"));
+            C.MusicSlider.value = 0.3f;
+            TestGame.Click(TestGame.Find("Pause Window/Advanced"));
+            Assert.True(TestGame.Find("Pause Window/Shirt 2/Border").activeSelf);
+            Assert.Equal("Shirt 2", Field[0].ShirtSpriteRenderer.sprite.name);
+
+            TestGame.Click(TestGame.Find("Pause Window/Continue"));
+            Assert.False(PauseWindow.activeSelf);
+            TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Assert.Equal(6, C.CardsInDeck.Count);
+            NoNewExceptions();
+
+            TestGame.StartToTitle(folder);
+            Assert.Equal(2, TestGame.Profile.SelectedShirtIndex);
+            Assert.Equal(3, TestGame.Profile.SelectedSuitIndex);
+            Assert.Equal(0.3f, TestGame.Profile.MusicVolumeValue, 3);
+            Assert.Equal(DifficultyModeTypes.Advanced, TestGame.Profile.DifficultyMode);
+        }
+
+        [Fact]
+        public void ACardFitsOneRankAboveOrBelowWithAceAndKingAdjoiningAndAWildCardAlways()
+        {
+            Play(1, 1);
+            GameplayCard card = Field.First(c => !c.IsWildCard);
+            (CardValues current, CardValues value, bool fits)[] cases =
+            {
+                (CardValues.Five, CardValues.Six, true), (CardValues.Five, CardValues.Four, true),
+                (CardValues.Five, CardValues.Five, false), (CardValues.Five, CardValues.Seven, false),
+                (CardValues.Ace, CardValues.King, true), (CardValues.King, CardValues.Ace, true),
+                (CardValues.Queen, CardValues.Ace, false), (CardValues.Joker, CardValues.Nine, true),
+            };
+            foreach (var (current, value, fits) in cases)
+            {
+                C.CurrentCardValue = current;
+                card.Value = value;
+                Assert.True(fits == C.CanBeCollected(card), current + " then " + value);
+            }
+            C.CurrentCardValue = CardValues.Two;
+            Assert.True(C.CanBeCollected(Wild));
+        }
+    }
+}
