@@ -373,7 +373,8 @@ namespace Solitaire
                     {
                         KeepCardsState();
                         AudioController.Instance.PlaySound(AudioKeys.CardWithdrawal);
-                        GameplayController.Instance.AddCardToCollection(this);
+                        // A card leaves the field without its effect, as the destroy paths take it off.
+                        RemoveEffect(() => GameplayController.Instance.AddCardToCollection(this), false);
                     }
                     else
                     {

@@ -1001,7 +1001,7 @@ namespace Solitaire
 					}
 					if (Effects.ContainsKey(CardEffects.AddingCard))
 					{
-						for (int i = 0; i < Effects[CardEffects.AddingCard].Count; i++)
+						for (int i = Effects[CardEffects.AddingCard].Count - 1; i >= 0; i--)
 						{
 							Effects[CardEffects.AddingCard][i].DecreaseParameter();
 						}
@@ -1012,7 +1012,7 @@ namespace Solitaire
 					}
 					if (Effects.ContainsKey(CardEffects.RemovingCard))
 					{
-						for (int i = 0; i < Effects[CardEffects.RemovingCard].Count; i++)
+						for (int i = Effects[CardEffects.RemovingCard].Count - 1; i >= 0; i--)
 						{
 							Effects[CardEffects.RemovingCard][i].DecreaseParameter();
 						}
@@ -1273,6 +1273,10 @@ namespace Solitaire
 				Effects.Remove(CardEffects.Block);
 			}
 		}
+		public void RemoveLastActionInCollection()
+		{
+			StartCoroutine(RemoveLastCardInCollection());
+		}
 		public IEnumerator RemoveLastCardInCollection()
 		{
 			// The top collected card is dropped from the list at once, but the current card is
@@ -1329,6 +1333,7 @@ namespace Solitaire
 		public void SetLastCardInDeckToAvailableCard()
 		{
 			CardsInCollection[CardsInCollection.Count - 1].PlayAnimation("Effective Blink");
+			SetCardValueForLastCardInDeck((int)GetRandomAvailableCardValue());
 		}
 		/// <summary>
 		/// Sets the value of the top deck card. The current card still comes from the top of the
@@ -1523,7 +1528,7 @@ namespace Solitaire
 			}
 			if (Effects.ContainsKey(CardEffects.AddingCard))
 			{
-				for (int i = 0; i < Effects[CardEffects.AddingCard].Count; i++)
+				for (int i = Effects[CardEffects.AddingCard].Count - 1; i >= 0; i--)
 				{
 					Effects[CardEffects.AddingCard][i].DecreaseParameter();
 				}
@@ -1534,7 +1539,7 @@ namespace Solitaire
 			}
 			if (Effects.ContainsKey(CardEffects.RemovingCard))
 			{
-				for (int i = 0; i < Effects[CardEffects.RemovingCard].Count; i++)
+				for (int i = Effects[CardEffects.RemovingCard].Count - 1; i >= 0; i--)
 				{
 					Effects[CardEffects.RemovingCard][i].DecreaseParameter();
 				}
