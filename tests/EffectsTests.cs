@@ -13,8 +13,6 @@ namespace Tests
 {
     public class EffectsTests
     {
-        private static int errorsBefore;
-
         private static GameplayController C => GameplayController.Instance;
         private static List<GameplayCard> Field => C.CardsOnThePlayingField;
         private static Profile P => TestGame.Profile;
@@ -23,25 +21,13 @@ namespace Tests
         /// field cards in the level file's order.</summary>
         private static GameplayCard[] Play(int world, int level, System.Action<Profile> change = null)
         {
-            TestGame.StartWithProfile();
-            P.CurrentWorld = world;
-            P.CurrentLevel = level;
-            P.SetLevelData(world, level, true, 0, false);
-            change?.Invoke(P);
-            errorsBefore = Host.Errors.Count;
-            ScenesController.LoadSceneAsync("Gameplay");
-            TestGame.WaitForScene("Gameplay");
-            WaitForDeal();
+            TestGame.PlayLevel(world, level, p =>
+            {
+                p.SetLevelData(world, level, true, 0, false);
+                change?.Invoke(p);
+            });
             return Field.ToArray();
         }
-
-        private static void WaitForDeal()
-        {
-            Assert.True(Host.RunUntil(() => C.CardsOnThePlayingField.All(c => c.IsPlayable) && C.CardsInCollection.Count == 1 && !C.CardsInCollection[0].IsMove, 20f), "the cards were not dealt");
-            Host.Run(0.1f);
-        }
-
-        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
 
         private static CardValues Next(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
 
@@ -136,7 +122,7 @@ namespace Tests
             AssertEffect(l[8], CardEffects.Block, null);
             Take(l[7]);
             Assert.Same(l[7], C.CardsInCollection.Last());
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -162,7 +148,7 @@ namespace Tests
             TestGame.Click(C.CardsInDeck[0].gameObject);
             Host.Run(1f);
             Assert.Same(added, C.CardsInCollection.Last());
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -187,7 +173,7 @@ namespace Tests
             AssertFallen(l[10], CardEffects.KingStamp);
             Take(l[10]);
             Assert.Same(l[10], C.CardsInCollection.Last());
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -203,7 +189,7 @@ namespace Tests
             Assert.Equal("2", Shown(red));
             Assert.Equal("3", Shown(C.Effects[CardEffects.KingChain].Single().CardOwner));
             Assert.Equal(6, C.Effects[CardEffects.KingStamp].Single().ExtraImagesObjects.Count(m => m.activeSelf));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -230,7 +216,7 @@ namespace Tests
                 placed = Host.Time;
                 Assert.True(Host.RunUntil(() => Field.All(c => c.TempEffect == null), 11f));
             }
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -286,7 +272,7 @@ namespace Tests
             P.SetLevelData(1, 2, true, 0, false);
             ScenesController.LoadSceneAsync("Gameplay");
             TestGame.WaitForScene("Gameplay");
-            WaitForDeal();
+            TestGame.WaitForDeal();
             shuffle = Skill(1);
             Assert.False(shuffle.IsLock);
             Assert.Equal(3, shuffle.CurrentCooldownTime);
@@ -299,7 +285,7 @@ namespace Tests
             Assert.Equal(1, Uses(1));
             Use(1);
             Assert.True(C.UIBlockerObject.activeSelf);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -336,7 +322,7 @@ namespace Tests
             Assert.Equal(coins + 5, C.Currencies[0].Quantity);
             Assert.Equal(0, Uses(2));
             Assert.Equal(6, Cooldown(2));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -361,7 +347,7 @@ namespace Tests
             Assert.Equal(15, C.Currencies[0].Quantity);
             Assert.Equal(0, Uses(3));
             Assert.Equal(8, Cooldown(3));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -386,7 +372,7 @@ namespace Tests
             Assert.Equal(5, Cooldown(1));
             for (int i = 0; i < 5; i++) TakeAny();
             Assert.Equal(2, Uses(1));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -404,7 +390,7 @@ namespace Tests
             Host.Run(1f);
             Assert.Equal(value, C.CurrentCardValue);
             Assert.True(Plays(value));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -428,7 +414,7 @@ namespace Tests
             Host.Run(2f);
             Assert.Same(top, C.CardsInCollection.Single());
             Assert.Equal(top.Value, C.CurrentCardValue);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
     }
 }

@@ -17,8 +17,6 @@ namespace Tests
 {
     public class GameplayTests
     {
-        private static int errorsBefore;
-
         private static GameplayController C => GameplayController.Instance;
         private static List<GameplayCard> Field => C.CardsOnThePlayingField;
         private static GameplayCard Wild => Field.First(c => c.IsWildCard);
@@ -27,36 +25,14 @@ namespace Tests
         private static GameObject PauseWindow => TestGame.Find("Gameplay/Pause Window");
         private static string Text(string path) => TestGame.Find(path).GetComponent<TMP_Text>().text;
 
-        /// <summary>Comes to the level as the map does (the profile's current world and level), and
-        /// waits for the deal to end.</summary>
-        private static string Play(int world, int level, System.Action<Profile> change = null)
-        {
-            string folder = TestGame.StartWithProfile();
-            TestGame.Profile.CurrentWorld = world;
-            TestGame.Profile.CurrentLevel = level;
-            change?.Invoke(TestGame.Profile);
-            errorsBefore = Host.Errors.Count;
-            ScenesController.LoadSceneAsync("Gameplay");
-            TestGame.WaitForScene("Gameplay");
-            WaitForDeal();
-            return folder;
-        }
-
-        /// <summary>Every field card landed, the first deck card turned up, the overlaps found.</summary>
-        private static void WaitForDeal()
-        {
-            Assert.True(Host.RunUntil(() => C.CardsOnThePlayingField.All(c => c.IsPlayable) && C.CardsInCollection.Count == 1 && !C.CardsInCollection[0].IsMove, 20f), "the cards were not dealt");
-            Host.Run(0.1f);
-        }
+        private static string Play(int world, int level, System.Action<Profile> change = null) => TestGame.PlayLevel(world, level, change);
 
         /// <summary>Lets the level's scene load again (Restart, Next level) and its cards be dealt.</summary>
         private static void WaitForReload(GameplayController old)
         {
             Assert.True(Host.RunUntil(() => !ReferenceEquals(old, GameplayController.Instance), 5f));
-            WaitForDeal();
+            TestGame.WaitForDeal();
         }
-
-        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
 
         private static CardValues Next(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
 
@@ -117,7 +93,7 @@ namespace Tests
             Assert.Equal(top.Value, C.CurrentCardValue);
             Assert.Equal(0f, Face(top));
             Assert.Equal(0, C.ComboCollected);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -142,7 +118,7 @@ namespace Tests
             Assert.Equal(0, C.ComboCollected);
             Assert.Equal(16, C.Cards.Count);
             Assert.False(Undo.interactable);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -167,7 +143,7 @@ namespace Tests
             Assert.Empty(TestGame.Profile.CollectedWildCards);
             Assert.Equal(CardValues.Joker, C.CurrentCardValue);
             Assert.Equal(1, C.ComboCollected);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -183,7 +159,7 @@ namespace Tests
             Assert.Same(wild, C.CardsInCollection.Last());
             Assert.Equal(4, C.CardsInWildDeck.Count);
             Assert.Equal(4, TestGame.Profile.CollectedWildCards.Count);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -224,7 +200,7 @@ namespace Tests
             WaitForReload(old);
             Assert.Equal(2, C.CurrentLevel);
             Assert.Equal(13, Field.Count);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Theory]
@@ -264,7 +240,7 @@ namespace Tests
             WaitForReload(old);
             Assert.Equal(1, C.CurrentLevel);
             Assert.Equal(1, TestGame.Profile.CurrentLevel);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -288,7 +264,7 @@ namespace Tests
             Assert.False(PauseWindow.activeSelf);
             TestGame.Click(C.CardsInDeck.Last().gameObject);
             Assert.Equal(6, C.CardsInDeck.Count);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
 
             TestGame.StartToTitle(folder);
             Assert.Equal(2, TestGame.Profile.SelectedShirtIndex);

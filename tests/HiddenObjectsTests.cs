@@ -10,8 +10,6 @@ namespace Tests
 {
     public class HiddenObjectsTests
     {
-        private static int errorsBefore;
-
         /// <summary>Comes to the round from the title as the map does: the round current and open.</summary>
         private static void EnterRound(int world, int round, bool skipDialog = true)
         {
@@ -19,7 +17,7 @@ namespace Tests
             TestGame.Profile.CurrentWorld = world;
             TestGame.Profile.CurrentHiddenObjects = round;
             TestGame.Profile.SetHiddenObjectsData(world, round, true, false);
-            errorsBefore = Host.Errors.Count;
+            TestGame.MarkErrors();
             ScenesController.LoadSceneAsync("Hidden Objects");
             TestGame.WaitForScene("Hidden Objects");
             // The cooldown is static: a new run of the game starts without one.
@@ -66,7 +64,7 @@ namespace Tests
             Assert.Equal(new[] { 2 }, TestGame.Profile.FoundHiddenObjectsIds);
             Assert.Equal(new[] { 1, 7, 3, 4, 5, 6 }.Select(Name), Labels());
             Assert.Contains("\"foundHiddenObjectsIds\":[2]", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Profiles")), System.StringComparison.OrdinalIgnoreCase);
-            Assert.Empty(Host.Errors.Skip(errorsBefore));
+            Assert.Empty(TestGame.NewErrors);
         }
 
         [Fact]
@@ -186,7 +184,7 @@ namespace Tests
             Assert.False(HiddenObjectsController.Instance.IsCloseUpSpaceActive);
             Assert.Equal("World 1 Hidden Objects 1 End", Dialogs.CurrentPage.Key);
             Assert.True(TestGame.Find("Dialogs/Background").activeSelf);
-            Assert.Empty(Host.Errors.Skip(errorsBefore));
+            Assert.Empty(TestGame.NewErrors);
         }
 
         [Fact]

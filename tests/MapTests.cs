@@ -10,14 +10,12 @@ namespace Tests
 {
     public class MapTests
     {
-        private static int errorsBefore;
-
         /// <summary>Makes a profile, lets the change run before Play, then plays to the map.</summary>
         private static string ToMap(System.Action<Profile> change = null)
         {
             string folder = TestGame.StartWithProfile();
             change?.Invoke(TestGame.Profile);
-            errorsBefore = Host.Errors.Count;
+            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Title/Play"));
             TestGame.Click(TestGame.Find("Difficulty Window/Apply"));
             TestGame.WaitForScene("Map");
@@ -32,7 +30,6 @@ namespace Tests
             profile.SetTutorialPagesOnMapStatesWithId(2, true);
         }
 
-        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
 
         private static MapLevel Level(int id) => Host.All<MapLevel>().First(l => l.LevelId == id);
         private static MapHiddenObjectLevel Round(int id) => Host.All<MapHiddenObjectLevel>().First(r => r.HiddenObjectLevelId == id);
@@ -54,11 +51,11 @@ namespace Tests
 
             TestGame.StartToTitle(folder);
             Assert.Equal(DifficultyModeTypes.Advanced, TestGame.Profile.DifficultyMode);
-            errorsBefore = Host.Errors.Count;
+            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Title/Play"));
             Assert.False(Active("Difficulty Window"));
             TestGame.WaitForScene("Map");
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -87,7 +84,7 @@ namespace Tests
             Assert.True(Round(2).BackgroundObjects[0].activeSelf);
             // The map view focuses on the current world's level.
             Assert.Equal("World 1 Level 1", MapController.Instance.MapAnimator.CurrentState);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -254,7 +251,7 @@ namespace Tests
             dialogs.NextStep();
             Assert.Equal("Character2Show", dialogs.Animator.CurrentState);
             Assert.Equal("Look closely. Every thing has its place.", Text("Dialogs/Background/Text"));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]

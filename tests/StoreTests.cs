@@ -12,8 +12,6 @@ namespace Tests
 {
     public class StoreTests
     {
-        private static int errorsBefore;
-
         /// <summary>A profile with coins (and the change), played to the map, the store opened with the map's Store button.</summary>
         private static string OpenStore(int coins, Action<Profile> change = null)
         {
@@ -27,13 +25,12 @@ namespace Tests
             TestGame.Click(TestGame.Find("Title/Play"));
             TestGame.Click(TestGame.Find("Difficulty Window/Apply"));
             TestGame.WaitForScene("Map");
-            errorsBefore = Host.Errors.Count;
+            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Map/Store"));
             Assert.True(Active("Store Window"));
             return folder;
         }
 
-        private static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors.Skip(errorsBefore), e => e.Contains("Exception"));
         private static bool Active(string path) => TestGame.Find(path).activeInHierarchy;
         private static string Text(string path) => TestGame.Find(path).GetComponent<TMP_Text>().text;
         private static int Coins => TestGame.Profile.GetCurrency(CurrencyTypes.Coins).Quantity;
@@ -80,7 +77,7 @@ namespace Tests
 
             TestGame.Click(TestGame.Find("Store Window/Close"));
             Assert.False(Active("Store Window"));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
 
             TestGame.StartToTitle(folder);
             Assert.Equal(700, Coins);
@@ -98,7 +95,7 @@ namespace Tests
             Assert.False(TestGame.Profile.GetItemStateWithId(0).Achieved);
             TestGame.Click(TestGame.Find("No Coins Window/Close"));
             Assert.False(Active("No Coins Window"));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -116,7 +113,7 @@ namespace Tests
             Assert.Equal(800, Coins);
             Assert.True(TestGame.Profile.GetItemStateWithId(0).Achieved);
             Assert.True(Active("Item 0/Purchased"));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -134,7 +131,7 @@ namespace Tests
             Assert.False(Active("Confirm Window"));
             Assert.Equal(4, TestGame.Profile.CollectedWildCards.Count);
             Assert.Equal(400, Coins);
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -148,7 +145,7 @@ namespace Tests
             // Level 1 is open, but skill 1 has not emerged yet.
             Assert.True(Active("Item 1/Open In Level"));
             Assert.False(Active("Item 1/Buy"));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -167,7 +164,7 @@ namespace Tests
             Assert.True(TestGame.Profile.GetItemStateWithId(2).Achieved);
             Assert.Equal(2, TestGame.Profile.GetCurrentSkillCountWithId(1));
             Assert.Equal(1, TestGame.Profile.GetCurrentSkillCountWithId(2));
-            NoNewExceptions();
+            TestGame.NoNewExceptions();
         }
     }
 }

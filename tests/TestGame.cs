@@ -1,6 +1,7 @@
 // Starts the game as a user does, at the Loader scene with a fresh persistent folder, and finds
 // what a user would see. Tests run one at a time: the engine stand-in is one per process.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Win32;
@@ -82,5 +83,35 @@ namespace Tests
         }
 
         public static Profile Profile => ProfilesController.Instance.CurrentProfile;
+
+        private static int errorsSeen;
+
+        /// <summary>From here on, NewErrors lists what is logged (the title's first start logs one).</summary>
+        public static void MarkErrors() => errorsSeen = Host.Errors.Count;
+        public static IEnumerable<string> NewErrors => Host.Errors.Skip(errorsSeen);
+        public static void NoNewExceptions() => Assert.DoesNotContain(NewErrors, e => e.Contains("Exception"));
+
+        /// <summary>Comes to a level as the map does (the profile's current world and level, after
+        /// the change), and waits for the deal to end.</summary>
+        public static string PlayLevel(int world, int level, Action<Profile> change = null)
+        {
+            string folder = StartWithProfile();
+            Profile.CurrentWorld = world;
+            Profile.CurrentLevel = level;
+            change?.Invoke(Profile);
+            MarkErrors();
+            ScenesController.LoadSceneAsync("Gameplay");
+            WaitForScene("Gameplay");
+            WaitForDeal();
+            return folder;
+        }
+
+        /// <summary>Every field card landed, the first deck card turned up, the overlaps found.</summary>
+        public static void WaitForDeal()
+        {
+            GameplayController c = GameplayController.Instance;
+            Assert.True(Host.RunUntil(() => c.CardsOnThePlayingField.All(x => x.IsPlayable) && c.CardsInCollection.Count == 1 && !c.CardsInCollection[0].IsMove, 20f), "the cards were not dealt");
+            Host.Run(0.1f);
+        }
     }
 }
