@@ -163,38 +163,6 @@ namespace Example
             });
         }
 
-        private static void PauseWindow(GameplayController controller)
-        {
-            GameObject window = Window("Pause Window", controller.transform);
-            window.AddComponent<Window>();
-            controller.PauseWindowObject = window;
-            Label("Title", window.transform, "pause_window_txt");
-            for (int i = 1; i <= 3; i++)
-            {
-                int index = i;
-                Button shirt = Button("Shirt " + i, window.transform, () => controller.SelectShirt(index));
-                controller.ShirtsBorderObjects.Add(Obj("Border", shirt.transform, false));
-                Button suit = Button("Suit " + i, window.transform, () => controller.SelectSuit(index));
-                controller.SuitsBorderObjects.Add(Obj("Border", suit.transform, false));
-            }
-            Label("Music", window.transform, "options_music_txt");
-            controller.MusicSlider = Add<Slider>("Music Slider", window.transform);
-            controller.MusicSlider.onValueChanged.AddListener(controller.MusicSliderValueChanged);
-            Label("Sound", window.transform, "options_sound_txt");
-            controller.SoundSlider = Add<Slider>("Sound Slider", window.transform);
-            controller.SoundSlider.onValueChanged.AddListener(controller.SoundSliderValueChanged);
-            controller.FullscreenToggle = Add<Toggle>("Fullscreen Toggle", window.transform);
-            controller.FullscreenToggle.isOn = Screen.fullScreen;
-            controller.FullscreenToggle.onValueChanged.AddListener(value => controller.FullscreenValueChange());
-            controller.CursorToggle = Add<Toggle>("Cursor Toggle", window.transform);
-            controller.CursorToggle.onValueChanged.AddListener(controller.CursorToggleValueChange);
-            controller.DifficultyMultipleButtonsStates.Add(StateButton("Casual", window.transform, () => controller.SetDifficultyMode(1)));
-            controller.DifficultyMultipleButtonsStates.Add(StateButton("Advanced", window.transform, () => controller.SetDifficultyMode(2)));
-            Label("Text", Button("Continue", window.transform, () => controller.EnablePauseWindow(false)).transform, "pause_continue_txt");
-            Label("Text", Button("Restart", window.transform, controller.Restart).transform, "pause_restart_txt");
-            Label("Text", Button("To Map", window.transform, controller.ToMap).transform, "pause_to_map_txt");
-        }
-
         private static void FinishWindow(GameplayController controller)
         {
             GameObject window = Window("Finish Window", controller.transform);

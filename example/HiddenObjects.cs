@@ -77,36 +77,6 @@ namespace Example
             Dialogs();
         }
 
-        private static void PauseWindow(HiddenObjectsController controller)
-        {
-            GameObject window = Window("Pause Window", controller.transform);
-            window.AddComponent<Window>();
-            controller.PauseWindowObject = window;
-            Label("Title", window.transform, "pause_window_txt");
-            for (int i = 1; i <= 3; i++)
-            {
-                int index = i;
-                Button shirt = Button("Shirt " + i, window.transform, () => controller.SelectShirt(index));
-                controller.ShirtsBorderObjects.Add(Obj("Border", shirt.transform, false));
-                Button suit = Button("Suit " + i, window.transform, () => controller.SelectSuit(index));
-                controller.SuitsBorderObjects.Add(Obj("Border", suit.transform, false));
-            }
-            controller.MusicSlider = Add<Slider>("Music Slider", window.transform);
-            controller.MusicSlider.onValueChanged.AddListener(controller.MusicSliderValueChanged);
-            controller.SoundSlider = Add<Slider>("Sound Slider", window.transform);
-            controller.SoundSlider.onValueChanged.AddListener(controller.SoundSliderValueChanged);
-            controller.FullscreenToggle = Add<Toggle>("Fullscreen Toggle", window.transform);
-            controller.FullscreenToggle.isOn = Screen.fullScreen;
-            controller.FullscreenToggle.onValueChanged.AddListener(value => controller.FullscreenValueChange());
-            controller.CursorToggle = Add<Toggle>("Cursor Toggle", window.transform);
-            controller.CursorToggle.onValueChanged.AddListener(controller.CursorToggleValueChange);
-            controller.DifficultyMultipleButtonsStates.Add(StateButton("Casual", window.transform, () => controller.SetDifficultyMode(1)));
-            controller.DifficultyMultipleButtonsStates.Add(StateButton("Advanced", window.transform, () => controller.SetDifficultyMode(2)));
-            Label("Continue", Button("Continue", window.transform, () => controller.EnablePauseWindow(false)).transform, "pause_continue_txt");
-            Label("Restart", Button("Restart", window.transform, controller.Restart).transform, "pause_restart_txt");
-            Label("To Map", Button("To Map", window.transform, controller.ToMap).transform, "pause_to_map_txt");
-        }
-
         /// <summary>The dialogs: DialogsCreater builds the rounds' start and end pages from Dialogs.txt.</summary>
         private static void Dialogs()
         {

@@ -73,36 +73,7 @@ namespace Example
             Set(options, "defaultCursor", Resources.Load<Texture2D>("Textures/Cursor"));
             GameObject window = Window("Options Window", options.transform);
             Set(options, "optionsWindowObject", window);
-            List<GameObject> shirts = new List<GameObject>();
-            List<GameObject> suits = new List<GameObject>();
-            for (int i = 1; i <= 3; i++)
-            {
-                int index = i;
-                Button shirt = Button("Shirt " + i, window.transform, () => options.SelectShirt(index));
-                shirts.Add(Obj("Border", shirt.transform, false));
-                Button suit = Button("Suit " + i, window.transform, () => options.SelectSuit(index));
-                suits.Add(Obj("Border", suit.transform, false));
-            }
-            Set(options, "shirtsBorderObjects", shirts);
-            Set(options, "suitsBorderObjects", suits);
-            Slider music = Add<Slider>("Music Slider", window.transform);
-            music.onValueChanged.AddListener(options.MusicSliderValueChanged);
-            Slider sound = Add<Slider>("Sound Slider", window.transform);
-            sound.onValueChanged.AddListener(options.SoundSliderValueChanged);
-            Toggle fullscreen = Add<Toggle>("Fullscreen Toggle", window.transform);
-            fullscreen.isOn = Screen.fullScreen;
-            fullscreen.onValueChanged.AddListener(value => options.FullscreenValueChange());
-            Toggle cursor = Add<Toggle>("Cursor Toggle", window.transform);
-            cursor.onValueChanged.AddListener(options.CursorToggleValueChange);
-            Set(options, "musicSlider", music);
-            Set(options, "soundSlider", sound);
-            Set(options, "fullscreenToggle", fullscreen);
-            Set(options, "cursorToggle", cursor);
-            Set(options, "difficultyMultipleButtonsStates", new List<MultipleButtonState>
-            {
-                StateButton("Casual", window.transform, () => options.SetDifficultyMode(1)),
-                StateButton("Advanced", window.transform, () => options.SetDifficultyMode(2)),
-            });
+            OptionsControls(options, window.transform);
             Button("Close", window.transform, () => options.EnableOptionsWindows(false));
         }
 
