@@ -57,29 +57,15 @@ namespace Tests
         [Fact]
         public void LogoFolderGivesTheSplashItsImagesAtTheirOwnSize()
         {
-            string root = Path.Combine(Path.GetTempPath(), "solitaire-logo-" + System.Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(root, "Assets"));
-            Directory.CreateDirectory(Path.Combine(root, "logo"));
-            Directory.CreateSymbolicLink(Path.Combine(root, "Assets", "Resources"), Path.Combine(Host.DataPath, "Resources"));
-            // A PNG header is enough for the size: 40 x 20.
-            byte[] png = new byte[33];
-            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 0, 40, 0, 0, 0, 20 }.CopyTo(png, 0);
-            File.WriteAllBytes(Path.Combine(root, "logo", "1.png"), png);
-            string data = Host.DataPath;
-            try
+            TestGame.WithDataCopy(root => TestGame.WritePng(Path.Combine(root, "logo", "1.png"), 40, 20), () =>
             {
-                Host.DataPath = Path.Combine(root, "Assets");
                 TestGame.Start();
                 Host.Run(0.5f);
                 Image logo = TestGame.Find("Logo 1").GetComponent<Image>();
                 Assert.True(logo.gameObject.activeSelf);
                 Assert.Equal(new Vector2(40, 20), logo.rectTransform.sizeDelta);
                 Assert.Equal(1, SplashScreensController.Instance.SplashScreenCount);
-            }
-            finally
-            {
-                Host.DataPath = data;
-            }
+            });
         }
     }
 }

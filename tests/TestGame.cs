@@ -84,6 +84,41 @@ namespace Tests
 
         public static Profile Profile => ProfilesController.Instance.CurrentProfile;
 
+        /// <summary>Runs the test with the data folder at a copy of Assets/Resources (root/Assets), after
+        /// prepare has put its files under root, so the repository's data never changes.</summary>
+        public static void WithDataCopy(Action<string> prepare, Action test)
+        {
+            string assets = Host.DataPath;
+            string root = Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+            foreach (string file in Directory.GetFiles(Path.Combine(assets, "Resources"), "*", SearchOption.AllDirectories))
+            {
+                string copy = Path.Combine(root, "Assets", Path.GetRelativePath(assets, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(copy));
+                File.Copy(file, copy);
+            }
+            prepare(root);
+            try
+            {
+                Host.DataPath = Path.Combine(root, "Assets");
+                test();
+            }
+            finally
+            {
+                Host.DataPath = assets;
+                Directory.Delete(root, true);
+            }
+        }
+
+        /// <summary>A PNG file's header, all that its size is read from.</summary>
+        public static void WritePng(string path, int width, int height)
+        {
+            byte[] png = new byte[33];
+            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R' }.CopyTo(png, 0);
+            new byte[] { (byte)(width >> 24), (byte)(width >> 16), (byte)(width >> 8), (byte)width, (byte)(height >> 24), (byte)(height >> 16), (byte)(height >> 8), (byte)height }.CopyTo(png, 16);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, png);
+        }
+
         private static int errorsSeen;
 
         /// <summary>From here on, NewErrors lists what is logged (the title's first start logs one).</summary>

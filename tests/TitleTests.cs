@@ -171,31 +171,13 @@ namespace Tests
         [Fact]
         public void GameLogoIsShownWhenTheFileIsThere()
         {
-            string root = Path.Combine(Path.GetTempPath(), "solitaire-data-" + System.Guid.NewGuid().ToString("N"));
-            string data = Host.DataPath;
-            CopyFolder(Path.Combine(data, "Resources"), Path.Combine(root, "Resources"));
-            byte[] png = new byte[33];
-            new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10, 0, 0, 0, 13, (byte)'I', (byte)'H', (byte)'D', (byte)'R', 0, 0, 1, 44, 0, 0, 0, 150 }.CopyTo(png, 0);
-            File.WriteAllBytes(Path.Combine(root, "Resources", "Localization", "English", "gameLogo.png"), png);
-            try
+            TestGame.WithDataCopy(root => TestGame.WritePng(Path.Combine(root, "Assets", "Resources", "Localization", "English", "gameLogo.png"), 300, 150), () =>
             {
-                Host.DataPath = root;
                 TestGame.StartWithProfile();
                 Sprite logo = TestGame.Find("Title/Logo").GetComponent<Image>().sprite;
                 Assert.Equal(300, logo.texture.width);
                 Assert.Equal(150, logo.texture.height);
-            }
-            finally
-            {
-                Host.DataPath = data;
-            }
-        }
-
-        private static void CopyFolder(string from, string to)
-        {
-            Directory.CreateDirectory(to);
-            foreach (string file in Directory.GetFiles(from)) File.Copy(file, Path.Combine(to, Path.GetFileName(file)));
-            foreach (string dir in Directory.GetDirectories(from)) CopyFolder(dir, Path.Combine(to, Path.GetFileName(dir)));
+            });
         }
 
         [Fact]

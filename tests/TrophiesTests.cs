@@ -107,26 +107,7 @@ namespace Tests
         // repository never gets one.
         private static void WithCheats(Action test, bool above = false)
         {
-            string assets = Host.DataPath;
-            string root = Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
-            string data = Path.Combine(root, "Assets");
-            foreach (string file in Directory.GetFiles(Path.Combine(assets, "Resources"), "*", SearchOption.AllDirectories))
-            {
-                string copy = Path.Combine(data, Path.GetRelativePath(assets, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(copy));
-                File.Copy(file, copy);
-            }
-            File.WriteAllText(Path.Combine(above ? root : data, "Cheats"), "");
-            try
-            {
-                Host.DataPath = data;
-                test();
-            }
-            finally
-            {
-                Host.DataPath = assets;
-                Directory.Delete(root, true);
-            }
+            WithDataCopy(root => File.WriteAllText(Path.Combine(root, above ? "" : "Assets", "Cheats"), ""), test);
         }
 
         private static void ToMap()
