@@ -29,13 +29,11 @@ namespace Tests
             return Field.ToArray();
         }
 
-        private static CardValues Next(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
-
         /// <summary>Clicks a field card made to fit the current card (or given a value) and lets it fly.</summary>
         private static void Take(GameplayCard card, CardSuits? suit = null, CardValues? value = null)
         {
             if (suit != null) card.Suit = suit.Value;
-            card.Value = value ?? Next(C.CurrentCardValue);
+            card.Value = value ?? TestGame.NextRank(C.CurrentCardValue);
             TestGame.Click(card.gameObject);
             Host.Run(1f);
         }

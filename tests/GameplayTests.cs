@@ -34,8 +34,6 @@ namespace Tests
             TestGame.WaitForDeal();
         }
 
-        private static CardValues Next(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
-
         private static float Face(GameplayCard card) => System.MathF.Round(card.MainElementsObject.transform.localEulerAngles.y);
 
         private static Vector2 At(GameplayCard card) => card.transform.localPosition;
@@ -64,15 +62,15 @@ namespace Tests
             GameplayCard card = SoleCover();
             GameplayCard covered = card.BottomLyingCards.First(b => b.TopLyingCards.Count == 1);
             GameplayCard wrong = Field.First(c => c.IsActive && !c.IsWildCard && c != card);
-            wrong.Value = Next(Next(C.CurrentCardValue));
-            covered.Value = Next(C.CurrentCardValue);
+            wrong.Value = TestGame.NextRank(TestGame.NextRank(C.CurrentCardValue));
+            covered.Value = TestGame.NextRank(C.CurrentCardValue);
             TestGame.Click(wrong.gameObject);
             TestGame.Click(covered.gameObject);
             Assert.Contains(wrong, Field);
             Assert.Contains(covered, Field);
             Assert.Equal(0, C.Currencies[0].Quantity);
 
-            card.Value = Next(C.CurrentCardValue);
+            card.Value = TestGame.NextRank(C.CurrentCardValue);
             TestGame.Click(card.gameObject);
             Host.Run(1f);
             Assert.DoesNotContain(card, Field);
@@ -102,7 +100,7 @@ namespace Tests
             Play(1, 1);
             Assert.False(Undo.interactable);
             GameplayCard card = SoleCover();
-            card.Value = Next(C.CurrentCardValue);
+            card.Value = TestGame.NextRank(C.CurrentCardValue);
             CardValues current = C.CurrentCardValue;
             string before = Snapshot();
 
@@ -173,7 +171,7 @@ namespace Tests
             CardValues value = C.CurrentCardValue;
             foreach (GameplayCard card in order)
             {
-                value = Next(value);
+                value = TestGame.NextRank(value);
                 card.Value = value;
             }
             foreach (GameplayCard card in order) TestGame.Click(card.gameObject);

@@ -119,6 +119,9 @@ namespace Tests
             File.WriteAllBytes(path, png);
         }
 
+        /// <summary>The rank one above, King to Ace.</summary>
+        public static CardValues NextRank(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
+
         private static int errorsSeen;
 
         /// <summary>From here on, NewErrors lists what is logged (the title's first start logs one).</summary>
