@@ -81,8 +81,9 @@ namespace Example
 
         private static void Wallpapers(TitleController title)
         {
-            WallpaperController wallpapers = Add<WallpaperController>("Wallpapers", title.transform);
-            GameObject window = Window("Wallpapers Window", wallpapers.transform);
+            // The controller sits on its window, so it wakes when the user opens it.
+            GameObject window = Window("Wallpapers Window", title.transform);
+            WallpaperController wallpapers = window.AddComponent<WallpaperController>();
             title.WallpaperWindowObject = window;
             Set(wallpapers, "wallpapersWindow", window);
             Set(wallpapers, "backgroundImage", Add<Image>("Background", window.transform));

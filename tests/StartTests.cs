@@ -22,6 +22,7 @@ namespace Tests
             Assert.Equal("Player", ProfilesController.Instance.ProfileNameInputField.text);
             Assert.True(AudioController.Instance.CurrentTrack.Source.isPlaying);
             Assert.Equal(AudioKeys.TitleTrack, AudioController.Instance.CurrentTrack.Key);
+            TestGame.NoNewExceptions();
         }
 
         [Fact]

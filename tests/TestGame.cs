@@ -20,6 +20,7 @@ namespace Tests
         public static string Start(string persistent = null)
         {
             Host.Reset();
+            errorsSeen = 0;
             persistent ??= Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(persistent);
             Host.PersistentDataPath = persistent;
@@ -124,7 +125,7 @@ namespace Tests
 
         private static int errorsSeen;
 
-        /// <summary>From here on, NewErrors lists what is logged (the title's first start logs one).</summary>
+        /// <summary>From here on, NewErrors lists what is logged.</summary>
         public static void MarkErrors() => errorsSeen = Host.Errors.Count;
         public static IEnumerable<string> NewErrors => Host.Errors.Skip(errorsSeen);
         public static void NoNewExceptions() => Assert.DoesNotContain(NewErrors, e => e.Contains("Exception"));

@@ -129,6 +129,7 @@ namespace Tests
             Assert.Equal(0.9f, profile.SoundVolumeValue, 3);
             Assert.False(profile.IsFullScreenEnable);
             Assert.False(Screen.fullScreen);
+            Assert.False(Host.RunUntil(() => Screen.fullScreen || TestGame.Profile.IsFullScreenEnable, 1f));
             Assert.False(profile.IsCursorEnable);
             Assert.Equal(DifficultyModeTypes.Advanced, profile.DifficultyMode);
         }
@@ -198,7 +199,9 @@ namespace Tests
             string[] registry = File.ReadAllLines(Path.Combine(WindowsState.Directory, "registry.txt"));
             Assert.Contains(@"HKCU\Control Panel\Desktop\WallpaperStyle=2", registry);
             Assert.Contains(@"HKCU\Control Panel\Desktop\TileWallpaper=0", registry);
-            Assert.EndsWith("/Resources/Backgrounds/Background 1.jpg", File.ReadAllText(Path.Combine(WindowsState.Directory, "wallpaper.txt")));
+            string wallpaper = File.ReadAllText(Path.Combine(WindowsState.Directory, "wallpaper.txt"));
+            Assert.EndsWith("/Resources/Backgrounds/Background 1.jpg", wallpaper);
+            Assert.True(File.Exists(wallpaper));
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace UnityEngine
         {
             get
             {
-                persistent ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), productName);
+                persistent ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), productName);
                 Directory.CreateDirectory(persistent);
                 return persistent;
             }
