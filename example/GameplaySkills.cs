@@ -38,6 +38,8 @@ namespace Example
 
             // The click asks for the use; the use animations call Using from their clip.
             root.AddComponent<Image>();
+            // The description shows while the pointer is over the skill's collider.
+            root.AddComponent<BoxCollider2D>();
             root.AddComponent<Button>().onClick.AddListener(skill.RequestUsing);
             skill.Animator = root.AddComponent<Animator>();
             skill.Animator.AddClipEvent("Using", 0.3f, "Using");

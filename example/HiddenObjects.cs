@@ -114,7 +114,14 @@ namespace Example
                 closeUp.HiddenObjectsCloseUpSpaceTriggerObject = trigger.gameObject;
                 closeUp.HiddenObjectsCloseUpSpaceHintEffectObject = Obj("Hint Effect", trigger.transform, false);
                 trigger.OnClickEvent.AddListener(() => closeUp.SetActive(true));
-                Add<CustomButton>("Close", closeUp.transform).OnClickEvent.AddListener(() => closeUp.SetActive(false));
+                trigger.gameObject.AddComponent<BoxCollider2D>();
+                // Hovering the trigger shows the magnifier while something in the close-up is left to find.
+                ColliderEvenets hover = trigger.gameObject.AddComponent<ColliderEvenets>();
+                hover.OnMouseEnterEvent.AddListener(_ => closeUp.EnableExtraCursor(true));
+                hover.OnMouseExitEvent.AddListener(_ => closeUp.EnableExtraCursor(false));
+                CustomButton close = Add<CustomButton>("Close", closeUp.transform);
+                close.gameObject.AddComponent<BoxCollider2D>();
+                close.OnClickEvent.AddListener(() => closeUp.SetActive(false));
                 area.HiddenObjectsCloseUpSpace = closeUp;
 
                 for (int i = 1; i <= 8; i++)
@@ -122,6 +129,7 @@ namespace Example
                     bool inCloseUp = i == 4 || i == 7;
                     HiddenObject hiddenObject = Add<HiddenObject>("Object " + (first + i), inCloseUp ? closeUp.transform : root.transform);
                     hiddenObject.transform.localPosition = new Vector3(100 * i - 450, 60 * (i % 3) - 60, 0);
+                    hiddenObject.gameObject.AddComponent<BoxCollider2D>();
                     hiddenObject.Id = first + i;
                     hiddenObject.IsSearched = i != 8;
                     GameObject found = hiddenObject.gameObject;

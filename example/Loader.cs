@@ -2,6 +2,7 @@
 // options, store, trophy pop-ups, alerts, the loading screen), the splash screens and the cheats.
 using System.Collections.Generic;
 using Solitaire;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using static Example.Build;
@@ -157,7 +158,10 @@ namespace Example
                 GameObject purchased = Label("Purchased", item.transform, "store_purchased_txt").gameObject;
                 purchased.SetActive(false);
                 Set(item, "purchasedTextObject", purchased);
-                Set(item, "openInLevelText", Text("Open In Level", item.transform));
+                // Shown by Initialize for the skills' items alone.
+                TMP_Text openInLevel = Text("Open In Level", item.transform);
+                openInLevel.gameObject.SetActive(ids[i] > 0);
+                Set(item, "openInLevelText", openInLevel);
                 Label("Name", item.transform, ids[i] < 0 ? "store_item_joker_name" : "store_item_" + ids[i] + "_name");
                 items.Add(item);
             }

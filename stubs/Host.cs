@@ -144,8 +144,11 @@ namespace UnityHost
             if (t != null && t.IsInteractable()) t.isOn = !t.isOn;
         }
 
+        /// <summary>A mouse message reaches only an object with an enabled 2D collider.</summary>
         private static void Send(GameObject target, string message)
         {
+            Collider2D collider = target.GetComponent<Collider2D>();
+            if (collider == null || !collider.enabled) return;
             foreach (Component c in target.GetComponents<Component>())
             {
                 if (c is MonoBehaviour m && m.enabled && target.activeInHierarchy) Engine.Message(m, message);

@@ -99,7 +99,12 @@ namespace Tests
             Find(4);
             Assert.Empty(TestGame.Profile.FoundHiddenObjectsIds);
 
-            TestGame.Click(TestGame.Find("World 1 Hidden Objects Area 1(Clone)/Close-Up Trigger"));
+            GameObject trigger = TestGame.Find("World 1 Hidden Objects Area 1(Clone)/Close-Up Trigger");
+            Host.Hover(trigger, true);
+            Assert.Same(HiddenObjectsController.Instance.ExtraCursor, Cursor.Current);
+            Host.Hover(trigger, false);
+            Assert.Same(HiddenObjectsController.Instance.DefaultCursor, Cursor.Current);
+            TestGame.Click(trigger);
             Assert.True(HiddenObjectsController.Instance.IsCloseUpSpaceActive);
             Find(1);
             Find(4);

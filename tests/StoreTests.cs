@@ -108,6 +108,7 @@ namespace Tests
             Assert.Equal(1000, Coins);
             Assert.False(TestGame.Profile.GetItemStateWithId(0).Achieved);
             Assert.True(Active("Item 0/Buy"));
+            Assert.False(Active("Item 0/Open In Level"));
 
             Buy("Item 0");
             Assert.Equal(800, Coins);
@@ -121,6 +122,7 @@ namespace Tests
         {
             OpenStore(1000);
             Assert.False(Active("Item -1/Purchased"));
+            Assert.False(Active("Item -1/Open In Level"));
             for (int i = 0; i < 4; i++) Buy("Item -1");
             Assert.Equal(400, Coins);
             Assert.Equal(4, TestGame.Profile.CollectedWildCards.Count);
