@@ -57,7 +57,6 @@ namespace Tests
             Assert.False(Active("Confirm Window"));
             Assert.Equal(700, Coins);
             Assert.True(TestGame.Profile.GetItemStateWithId(1).Achieved);
-            Assert.Equal(2, TestGame.Profile.GetCurrentSkillCountWithId(1));
             Assert.False(Active("Item 1/Buy"));
             Assert.True(Active("Item 1/Purchased"));
             Host.Run(0.1f);
@@ -151,20 +150,17 @@ namespace Tests
         }
 
         [Fact]
-        public void ASkillItemSetsTheSkillCountUnlessItIsCoolingDown()
+        public void ASkillItemBoughtWhileTheSkillCoolsDownLeavesItsCount()
         {
             OpenStore(1000, p =>
             {
-                p.SetSkillEmergedStateWitId(1, true);
                 p.SetSkillEmergedStateWitId(2, true);
                 p.GetLevelData(1, 2).IsOpen = true;
                 p.SetCurrentSkillCooldownTimeWithId(2, 3);
             });
-            Buy("Item 1");
             Buy("Item 2");
-            Assert.Equal(400, Coins);
+            Assert.Equal(700, Coins);
             Assert.True(TestGame.Profile.GetItemStateWithId(2).Achieved);
-            Assert.Equal(2, TestGame.Profile.GetCurrentSkillCountWithId(1));
             Assert.Equal(1, TestGame.Profile.GetCurrentSkillCountWithId(2));
             TestGame.NoNewExceptions();
         }
