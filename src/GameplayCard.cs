@@ -373,6 +373,10 @@ namespace Solitaire
                     {
                         KeepCardsState();
                         AudioController.Instance.PlaySound(AudioKeys.CardWithdrawal);
+                        if (TempEffect != null)
+                        {
+                            TempEffect.Activate();
+                        }
                         // A card leaves the field without its effect, as the destroy paths take it off.
                         RemoveEffect(() => GameplayController.Instance.AddCardToCollection(this), false);
                     }
@@ -387,7 +391,7 @@ namespace Solitaire
         /// The effects the controller makes fall (and leaves alone when the deck is drawn) hold
         /// their card until then.
         /// </summary>
-        private bool IsHeldByEffect()
+        public bool IsHeldByEffect()
         {
             if (Effect == null)
             {

@@ -114,7 +114,7 @@ namespace Solitaire
         /// The new card is made the way the controller deals its deck: face down, not playable, a
         /// random suit and value, laid on the deck's top card.
         /// </summary>
-        private void AddCardToDeck()
+        public void AddCardToDeck()
         {
             List<GameplayCard> tempCardsInDeck = GameplayController.Instance.CardsInDeck;
             Vector3 tempPosition = tempCardsInDeck.Count > 0 ? tempCardsInDeck[tempCardsInDeck.Count - 1].transform.localPosition : GameplayController.Instance.DeckCardPosition;

@@ -38,6 +38,35 @@ namespace Solitaire
             StopAllCoroutines();
             StartCoroutine(Living());
         }
+        /// <summary>
+        /// The card carrying the effect is collected while it lasts: Coins gives a collected card's
+        /// coins once more, AddingCard puts a card on the deck as the Adding counter does, Disclose
+        /// turns the covered cards face up (they stay covered), Enigma is one of the three at
+        /// random. Then the effect leaves the card.
+        /// </summary>
+        public void Activate()
+        {
+            switch (Effect == CardTempEffects.Enigma ? (CardTempEffects)Random.Range((int)CardTempEffects.Disclose, (int)CardTempEffects.Enigma) : Effect)
+            {
+                case CardTempEffects.Coins:
+                    GameplayController.Instance.AddCurrency(CurrencyTypes.Coins, 5);
+                    break;
+                case CardTempEffects.AddingCard:
+                    CardOwner.CardEffect.AddCardToDeck();
+                    break;
+                case CardTempEffects.Disclose:
+                    for (int i = 0; i < GameplayController.Instance.CardsOnThePlayingField.Count; i++)
+                    {
+                        if (!GameplayController.Instance.CardsOnThePlayingField[i].IsActive)
+                        {
+                            GameplayController.Instance.CardsOnThePlayingField[i].Enable();
+                        }
+                    }
+                    break;
+            }
+            CardOwner.TempEffect = null;
+            gameObject.SetActive(false);
+        }
         private IEnumerator Living()
         {
             yield return new WaitForSeconds(LifeTime);

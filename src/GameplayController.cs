@@ -1229,7 +1229,7 @@ namespace Solitaire
 		{
 			for (int i = 0; i < CardsOnThePlayingField.Count; i++)
 			{
-				if (CanBeCollected(CardsOnThePlayingField[i]) && CardsOnThePlayingField[i].IsActive)
+				if (CanBeCollected(CardsOnThePlayingField[i]) && CardsOnThePlayingField[i].IsActive && !CardsOnThePlayingField[i].IsHeldByEffect())
 				{
 					return true;
 				}

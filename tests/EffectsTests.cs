@@ -218,6 +218,64 @@ namespace Tests
         }
 
         [Fact]
+        public void ATempEffectActsWhenItsCardIsTakenAndLeavesIt()
+        {
+            Play(1, 4);
+            // Puts the effect on an uncovered card, takes it and tells what it gave beyond the card.
+            CardTempEffects TakeWith(CardTempEffects effect)
+            {
+                GameplayCard card = Field.First(c => c.IsActive && !c.IsWildCard && c.TempEffect == null);
+                card.CreateTempEffect(effect);
+                int coins = C.Currencies[0].Quantity, deck = C.CardsInDeck.Count;
+                Take(card);
+                Assert.Null(card.TempEffect);
+                Assert.False(card.CardTempEffect.gameObject.activeSelf);
+                float face = Field.Where(c => !c.IsActive).Select(c => System.MathF.Round(c.MainElementsObject.transform.localEulerAngles.y)).Distinct().Single();
+                List<CardTempEffects> acted = new List<CardTempEffects>();
+                if (face == 0f) acted.Add(CardTempEffects.Disclose); else Assert.Equal(180f, face);
+                if (C.Currencies[0].Quantity == coins + 10) acted.Add(CardTempEffects.Coins); else Assert.Equal(coins + 5, C.Currencies[0].Quantity);
+                if (C.CardsInDeck.Count == deck + 1) acted.Add(CardTempEffects.AddingCard); else Assert.Equal(deck, C.CardsInDeck.Count);
+                return Assert.Single(acted);
+            }
+
+            Assert.Equal(CardTempEffects.Coins, TakeWith(CardTempEffects.Coins));
+            Assert.Equal(CardTempEffects.AddingCard, TakeWith(CardTempEffects.AddingCard));
+            Assert.Equal(CardTempEffects.Disclose, TakeWith(CardTempEffects.Disclose));
+            // A disclosed card stays covered: a click leaves it on the field.
+            GameplayCard shown = Field.First(c => !c.IsActive);
+            TestGame.Click(shown.gameObject);
+            Assert.Contains(shown, Field);
+
+            // Undo puts the effect back on its card and the covered cards face down.
+            TestGame.Click(TestGame.Find("Gameplay/Undo"));
+            Host.Run(0.5f);
+            Assert.Equal(CardTempEffects.Disclose, Field.Single(c => c.TempEffect != null).TempEffect.Effect);
+            Assert.All(Field.Where(c => !c.IsActive), c => Assert.Equal(180f, System.MathF.Round(c.MainElementsObject.transform.localEulerAngles.y)));
+            Assert.Contains(TakeWith(CardTempEffects.Enigma), new[] { CardTempEffects.Disclose, CardTempEffects.Coins, CardTempEffects.AddingCard });
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
+        public void WithTheDeckEmptyCardsHeldByTheirEffectsLeaveNoMoveAndTheCompleteButtonShows()
+        {
+            GameplayCard[] l = Play(1, 3);
+            Take(l[12]);
+            Take(l[13], CardSuits.Hearts);
+            Take(l[14], CardSuits.Hearts);
+            Assert.True(l[8].IsActive && l[10].IsActive);
+            foreach (GameplayCard card in C.CardsInDeck) card.Value = CardValues.Seven;
+            foreach (GameplayCard card in Field) card.Value = card.Effect != null ? CardValues.Eight : CardValues.King;
+            while (C.CardsInDeck.Count > 0)
+            {
+                Assert.False(C.CompleteLevelButtonObject.activeSelf);
+                TestGame.Click(C.CardsInDeck.Last().gameObject);
+            }
+            Host.Run(0.5f);
+            Assert.True(C.CompleteLevelButtonObject.activeSelf);
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
         public void ALevelWithoutTempEffectsGetsNone()
         {
             Play(1, 3);
