@@ -92,14 +92,11 @@ namespace UnityHost
 
         public static void Click(Component target, int button = 0) => Click(target.gameObject, button);
 
-        /// <summary>Delivers the click now, between frames.</summary>
-        public static void ClickNow(Component target, int button = 0) => Deliver(target.gameObject, button);
-
         /// <summary>The pointer enters (true) or leaves (false) the object.</summary>
         public static void Hover(GameObject target, bool enter)
         {
             if (!target.activeInHierarchy) return;
-            PointerEventData data = new PointerEventData { pointerEnter = target };
+            PointerEventData data = new PointerEventData();
             Send(target, enter ? "OnMouseEnter" : "OnMouseExit");
             foreach (Component c in target.GetComponents<Component>())
             {
@@ -117,7 +114,7 @@ namespace UnityHost
         private static void Deliver(GameObject target, int button)
         {
             if (target == null || !target.activeInHierarchy) return;
-            PointerEventData data = new PointerEventData { button = (PointerEventData.InputButton)button, pointerPress = target };
+            PointerEventData data = new PointerEventData { button = (PointerEventData.InputButton)button };
             if (button == 0)
             {
                 Send(target, "OnMouseDown");

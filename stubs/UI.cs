@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
         public RectTransform rectTransform => (RectTransform)transform;
     }
 
@@ -20,13 +19,6 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1f;
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
-        public void SetNativeSize() { }
-    }
-
-    public class Text : Graphic
-    {
-        public string text { get; set; } = "";
     }
 
     public class Selectable : Behaviour
@@ -63,7 +55,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public void SetIsOnWithoutNotify(bool value) => isOnValue = value;
     }
 
     public class Slider : Selectable
@@ -145,7 +136,6 @@ namespace TMPro
     public class TMP_Text : UnityEngine.UI.Graphic
     {
         public string text { get; set; } = "";
-        public float fontSize { get; set; } = 36f;
         public void SetText(string value) => text = value;
     }
 
@@ -158,13 +148,9 @@ namespace TMPro
         [Serializable]
         public class OnChangeEvent : UnityEvent<string> { }
 
-        [Serializable]
-        public class SubmitEvent : UnityEvent<string> { }
-
         private string textValue = "";
 
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
-        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
         public int characterLimit { get; set; }
         public bool isFocused { get; private set; }
 
@@ -182,7 +168,6 @@ namespace TMPro
         }
 
         public void ActivateInputField() => isFocused = true;
-        public void DeactivateInputField() => isFocused = false;
     }
 }
 

@@ -19,13 +19,9 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
         public Vector2 size { get; set; } = Vector2.one;
-        public bool flipX { get; set; }
     }
 
-    public class Camera : Behaviour
-    {
-        public static Camera main => Object.FindObjectOfType<Camera>();
-    }
+    public class Camera : Behaviour { }
 
     public class ParticleSystem : Component
     {
@@ -55,12 +51,6 @@ namespace UnityEngine
                 return (new Vector2(center.x - half.x, center.y - half.y), new Vector2(center.x + half.x, center.y + half.y));
             }
         }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            var (min, max) = Box;
-            return point.x >= min.x && point.x <= max.x && point.y >= min.y && point.y <= max.y;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -69,21 +59,13 @@ namespace UnityEngine
         internal override Vector2 Extents => size / 2f;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-        internal override Vector2 Extents => new Vector2(radius, radius);
-    }
-
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public class Rigidbody2D : Component
     {
         public bool simulated { get; set; } = true;
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Kinematic;
-        public bool IsAwake() => simulated;
         public void WakeUp() => Physics2D.Awake.Add(this);
-        public void Sleep() { }
     }
 
     public static class Physics2D
@@ -186,9 +168,6 @@ namespace UnityEngine
             if (isActiveAndEnabled) Fire();
         }
 
-        public void SetTrigger(string name) => Play(name);
-        public void SetBool(string name, bool value) { }
-
         internal override void EngineUpdate()
         {
             stateTime += Time.deltaTime * speed;
@@ -217,7 +196,6 @@ namespace UnityEngine
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;
@@ -225,6 +203,5 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = clip != null;
-        public void PlayOneShot(AudioClip clip) { }
     }
 }

@@ -32,7 +32,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public double Time;
-            public float Repeat;
         }
 
         internal static void Reset()
@@ -58,8 +57,6 @@ namespace UnityEngine
             Screen.SetResolution(1366, 768, true);
             Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
         }
-
-        internal static IEnumerable<GameObject> AllLiveObjects() => Objects.Where(g => !g.isDestroyed && !g.isAsset);
 
         internal static IEnumerable<Component> AllLiveComponents() => Live.Where(c => !c.isDestroyed && c.gameObjectValue.activeInHierarchy);
 
@@ -115,8 +112,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal static void Reparented(GameObject g) { }
 
         internal static void EnableBehaviour(Behaviour b)
         {
@@ -217,8 +212,6 @@ namespace UnityEngine
                 switch (yielded)
                 {
                     case null:
-                    case WaitForEndOfFrame _:
-                    case WaitForFixedUpdate _:
                     case WWW _:
                         c.Waiting = null;
                         c.ResumeFrame = Frame + 1;
@@ -228,7 +221,6 @@ namespace UnityEngine
                         return;
                     case Coroutine _:
                     case AsyncOperation _:
-                    case CustomYieldInstruction _:
                         return;
                     case IEnumerator nested:
                         c.Stack.Push(nested);
@@ -255,7 +247,6 @@ namespace UnityEngine
                 case WaitForSeconds _: return Now >= c.ResumeTime - 1e-4;
                 case Coroutine other: return other.Done;
                 case AsyncOperation op: return op.isDone;
-                case CustomYieldInstruction custom: return !custom.keepWaiting;
                 default: return true;
             }
         }
@@ -270,17 +261,15 @@ namespace UnityEngine
 
         // Invoke
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Now + time, Repeat = repeat });
+            invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Now + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
         }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => i.Owner == (object)owner && i.Method == method);
 
         // Destroy
 
@@ -451,8 +440,7 @@ namespace UnityEngine
             foreach (InvokeEntry entry in invokes.Where(i => Now >= i.Time - 1e-4).ToList())
             {
                 if (!invokes.Contains(entry)) continue;
-                if (entry.Repeat > 0) entry.Time += entry.Repeat;
-                else invokes.Remove(entry);
+                invokes.Remove(entry);
                 if (!entry.Owner.isDestroyed) Message(entry.Owner, entry.Method);
             }
 

@@ -71,8 +71,6 @@ namespace UnityEngine.Events
     {
         protected List<Delegate> listeners = new List<Delegate>();
 
-        public void RemoveAllListeners() => listeners.Clear();
-        public int GetListenerCount() => listeners.Count;
 
         protected void Call(params object[] args)
         {
@@ -115,9 +113,6 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton { Left, Right, Middle }
         public InputButton button { get; set; }
-        public Vector2 position { get; set; }
-        public GameObject pointerEnter { get; set; }
-        public GameObject pointerPress { get; set; }
     }
 
     public interface IEventSystemHandler { }
@@ -126,11 +121,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-
-    public class EventSystem : Behaviour
-    {
-        public static EventSystem current => Object.FindObjectOfType<EventSystem>();
-    }
 }
 
 namespace UnityEngine.Audio

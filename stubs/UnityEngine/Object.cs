@@ -31,30 +31,12 @@ namespace UnityEngine
         internal Object ShallowCopy() => (Object)MemberwiseClone();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T clone = (T)Cloner.Clone(original, null);
-            Transform t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T clone = (T)Cloner.Clone(original, parent);
-            Transform t = clone is GameObject g ? g.transform : ((Component)(Object)clone).transform;
-            t.position = position;
-            t.rotation = rotation;
-            return clone;
-        }
 
         public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
         public static void DontDestroyOnLoad(Object target) => Engine.KeepOnLoad(target);
 
         public static T FindObjectOfType<T>() where T : Object => Engine.AllLiveComponents().OfType<T>().FirstOrDefault();
-        public static T[] FindObjectsOfType<T>() where T : Object => Engine.AllLiveComponents().OfType<T>().ToArray();
     }
 
     public sealed class GameObject : Object
@@ -77,11 +59,6 @@ namespace UnityEngine
             Engine.Register(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type type in components) AddComponent(type);
-        }
-
         internal GameObject(bool forClone) { }
 
         internal void SetTransform(Transform t) { transformValue = t; components.Insert(0, t); }
@@ -89,8 +66,6 @@ namespace UnityEngine
         public Transform transform => transformValue;
         public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
 
         public bool activeInHierarchy
         {
@@ -133,21 +108,6 @@ namespace UnityEngine
         public Component GetComponent(string type) => components.FirstOrDefault(c => c.GetType().Name == type && !c.isDestroyed);
         public T[] GetComponents<T>() => components.Where(c => c is T && !c.isDestroyed).Cast<T>().ToArray();
 
-        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            List<T> found = new List<T>();
-            foreach (Transform t in transform.SelfAndDescendants())
-            {
-                if (includeInactive || t.gameObjectValue.activeInHierarchy || t.gameObjectValue.isAsset)
-                {
-                    found.AddRange(t.gameObjectValue.GetComponents<T>());
-                }
-            }
-            return found.ToArray();
-        }
-
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
@@ -157,16 +117,6 @@ namespace UnityEngine
             }
             return default;
         }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            foreach (Component c in components.ToArray())
-            {
-                if (c is MonoBehaviour) Engine.Message(c, methodName, value == null ? Array.Empty<object>() : new[] { value });
-            }
-        }
-
-        public static GameObject Find(string name) => Engine.AllLiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object
@@ -177,16 +127,12 @@ namespace UnityEngine
         public GameObject gameObject => gameObjectValue;
         public Transform transform => gameObjectValue?.transform;
         public override string name { get => gameObjectValue?.name; set { if (gameObjectValue != null) gameObjectValue.name = value; } }
-        public string tag { get => gameObjectValue.tag; set => gameObjectValue.tag = value; }
 
         public T GetComponent<T>() => gameObjectValue.GetComponent<T>();
         public Component GetComponent(Type type) => gameObjectValue.GetComponent(type);
         public Component GetComponent(string type) => gameObjectValue.GetComponent(type);
         public T[] GetComponents<T>() => gameObjectValue.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => gameObjectValue.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObjectValue.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObjectValue.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null) => gameObjectValue.SendMessage(methodName, value);
 
         /// <summary>Engine-side per-frame work of a built-in component (animators, sources).</summary>
         internal virtual void EngineUpdate() { }
@@ -228,8 +174,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotationValue.eulerAngles; set => localRotationValue = Quaternion.Euler(value); }
 
         public Transform parent { get => parentValue; set => SetParent(value); }
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public Transform root => parentValue == null ? this : parentValue.root;
 
         public Quaternion rotation
@@ -269,7 +213,6 @@ namespace UnityEngine
             parentValue?.children.Remove(this);
             parentValue = newParent;
             parentValue?.children.Add(this);
-            Engine.Reparented(gameObjectValue);
             if (worldPositionStays)
             {
                 position = worldPosition;
@@ -293,17 +236,6 @@ namespace UnityEngine
             return current;
         }
 
-        public void SetSiblingIndex(int index)
-        {
-            if (parentValue == null) return;
-            parentValue.children.Remove(this);
-            parentValue.children.Insert(Math.Min(index, parentValue.children.Count), this);
-        }
-
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
-
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         internal IEnumerable<Transform> SelfAndDescendants()
@@ -319,8 +251,5 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
     }
 }

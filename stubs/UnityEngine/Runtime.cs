@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float time => (float)Engine.Now;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => Engine.Frame;
     }
 
     public enum KeyCode
@@ -35,15 +34,11 @@ namespace UnityEngine
         private static readonly HashSet<int> queuedButtons = new HashSet<int>();
         private static readonly HashSet<int> buttonsDown = new HashSet<int>();
 
-        public static Vector3 mousePosition { get; set; }
         public static bool anyKeyDown => keysDown.Count > 0 || buttonsDown.Count > 0;
-        public static bool anyKey => anyKeyDown;
         public static bool GetKeyDown(KeyCode key) => keysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => keysDown.Contains(key);
         public static bool GetKey(KeyCode key) => keysDown.Contains(key);
         public static bool GetMouseButtonDown(int button) => buttonsDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => buttonsDown.Contains(button);
-        public static bool GetMouseButton(int button) => buttonsDown.Contains(button);
 
         internal static void QueueKey(KeyCode key) => queuedKeys.Add(key);
         internal static void QueueButton(int button) => queuedButtons.Add(button);
@@ -85,7 +80,6 @@ namespace UnityEngine
         internal static readonly List<string> Errors = new List<string>();
 
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 
         public static void LogError(object message)
         {
@@ -123,7 +117,6 @@ namespace UnityEngine
         }
 
         public static string productName => "Solitaire";
-        public static bool isEditor => false;
         public static void Quit() => Engine.QuitRequested = true;
 
         private static string FindAssets()
@@ -165,7 +158,6 @@ namespace UnityEngine
     {
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(text);
         public override string ToString() => text;
     }
 
@@ -218,13 +210,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture?.name };
+            return new Sprite { texture = texture, name = texture?.name };
         }
     }
 
@@ -289,19 +278,11 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute() { }
-        public SpaceAttribute(float height) { }
-    }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public class SpaceAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
+    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 }

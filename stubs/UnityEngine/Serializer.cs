@@ -106,8 +106,6 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(true) { name = source.name };
             g.activeSelfValue = source.activeSelfValue;
-            g.tag = source.tag;
-            g.layer = source.layer;
             Engine.Register(g);
             map[source] = g;
             foreach (Component c in source.components)
