@@ -18,7 +18,7 @@ namespace Example
 
         public static void Create()
         {
-            for (int w = 1; w <= 2; w++)
+            for (int w = 1; w <= LoaderScene.WorldCount; w++)
             {
                 for (int h = 1; h <= 2; h++)
                 {
@@ -94,7 +94,7 @@ namespace Example
             creater.DialogsObject = Resources.Load("Dialogs/Dialogs");
             creater.CharactersNames = new List<string> { "MainCharacter", "NPC" };
             creater.CharactersIdentifications = new List<string> { "MainCharacter", "NPC" };
-            for (int i = 1; i <= 8; i++) creater.Backgrounds.Add(Resources.Load<Sprite>("Textures/Dialog Background " + i));
+            for (int i = 1; i <= 4 * LoaderScene.WorldCount; i++) creater.Backgrounds.Add(Resources.Load<Sprite>("Textures/Dialog Background " + i));
             creater.BackgroundColor = Color.white;
         }
 

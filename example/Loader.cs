@@ -10,18 +10,22 @@ namespace Example
 {
     public static class LoaderScene
     {
+        /// <summary>Worlds and levels in a world: the level files the game plays, and the Workshop checks.</summary>
+        public const int WorldCount = 3;
+        public const int LevelCount = 4;
+
         public static readonly int[] TrophyQuantities = { 1, 2, 1, 1, 3, 1, 3, 10, 1, 1, 1 };
 
         public static void Create()
         {
             Game game = Add<Game>("Game");
-            Set(game, "worldCount", 2);
-            Set(game, "levelInWorldCount", 4);
+            Set(game, "worldCount", WorldCount);
+            Set(game, "levelInWorldCount", LevelCount);
             Set(game, "hiddenObjectLevelInWorldCount", 2);
             Set(game, "hiddenObjectsEachLevel", 2);
             Set(game, "skillsCount", 4);
             Set(game, "itemsCount", 5);
-            Set(game, "dialogsCount", 9);
+            Set(game, "dialogsCount", 13);
             Set(game, "mapTutorialPagesCount", 2);
             List<TrophyData> trophies = new List<TrophyData>();
             for (int i = 0; i < TrophyQuantities.Length; i++)
@@ -213,9 +217,9 @@ namespace Example
         {
             EventAlertSystemController alerts = Add<EventAlertSystemController>("Event Alerts");
             List<EventAlert> list = new List<EventAlert>();
-            for (int w = 1; w <= 2; w++)
+            for (int w = 1; w <= WorldCount; w++)
             {
-                for (int l = 1; l <= 4; l++)
+                for (int l = 1; l <= LevelCount; l++)
                 {
                     EventAlert alert = new EventAlert();
                     Set(alert, "name", "World " + w + " Level " + l + " Passed");

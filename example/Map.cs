@@ -14,8 +14,8 @@ namespace Example
 {
     public static class MapScene
     {
-        private const int WorldCount = 2;
-        private const int LevelCount = 4;
+        private const int WorldCount = LoaderScene.WorldCount;
+        private const int LevelCount = LoaderScene.LevelCount;
         private const int RoundCount = 2;
 
         public static void Create()
@@ -128,12 +128,12 @@ namespace Example
                 Label("Name", button.transform, "character_" + c + "_name");
             }
 
-            // The map's opening page: the choice of character follows it, or follows at once
-            // when it was seen before.
+            // The map's opening page, numbered after the rounds' twelve pages: the choice of
+            // character follows it, or follows at once when it was seen before.
             DialogPage initial = new DialogPage
             {
                 Key = "Initial Dialogue",
-                Id = 9,
+                Id = 13,
                 StartDialogEvent = new UnityEvent(),
                 EndDialogEvent = new UnityEvent(),
                 AchievedEvent = new UnityEvent(),

@@ -12,8 +12,8 @@ namespace Example
         public static void Create()
         {
             Game game = Add<Game>("Game", null, false);
-            Set(game, "worldCount", 2);
-            Set(game, "levelInWorldCount", 4);
+            Set(game, "worldCount", LoaderScene.WorldCount);
+            Set(game, "levelInWorldCount", LoaderScene.LevelCount);
             Game.Instance = game;
             Add<WorkshopController>("Workshop");
         }

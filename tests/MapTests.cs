@@ -176,7 +176,7 @@ namespace Tests
             string folder = ToMap();
             Assert.True(Active("Dialogs/Background"));
             Assert.Equal("Welcome to the valley, traveller!", Text("Dialogs/Background/Text"));
-            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(9).Achieved);
+            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(13).Achieved);
 
             TestGame.Click(TestGame.Find("Dialogs/Background/Next"));
             Assert.Equal("Play the cards and search the places on the map.", Text("Dialogs/Background/Text"));
@@ -204,7 +204,7 @@ namespace Tests
 
             TestGame.StartToTitle(folder);
             Assert.Equal(DialogCharacters.Character2, TestGame.Profile.SelectedDialogCharacter);
-            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(9).Achieved);
+            Assert.True(TestGame.Profile.GetDialogsShowedStateWithId(13).Achieved);
         }
 
         [Fact]
@@ -239,9 +239,9 @@ namespace Tests
             TestGame.WaitForScene("Hidden Objects");
 
             DialogsController dialogs = DialogsController.Instance;
-            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, dialogs.DialogPages.Select(p => p.Id));
+            Assert.Equal(Enumerable.Range(1, 12), dialogs.DialogPages.Select(p => p.Id));
             Assert.Equal("World 1 Hidden Objects 1 End", dialogs.DialogPages[1].Key);
-            Assert.Equal("World 2 Hidden Objects 2 End", dialogs.DialogPages[7].Key);
+            Assert.Equal("World 3 Hidden Objects 2 End", dialogs.DialogPages[11].Key);
             // The round's start page: the main character (the chosen Character 1) speaks first.
             Assert.Equal("World 1 Hidden Objects 1 Start", dialogs.CurrentPage.Key);
             Assert.Equal("What a dusty attic! So many things up here.", Text("Dialogs/Background/Text"));

@@ -36,11 +36,11 @@ namespace Tests
             Assert.False(TestGame.Find("Create Profile Window").activeSelf);
             Profile profile = TestGame.Profile;
             Assert.Equal("Ann", profile.Name);
-            Assert.Equal(2, profile.WorldsData.Count);
+            Assert.Equal(3, profile.WorldsData.Count);
             Assert.All(profile.WorldsData, w => Assert.Equal(4, w.LevelsData.Count));
             Assert.Equal(2, profile.WorldsData[0].HiddenObjectsData.Count);
             Assert.True(profile.GetLevelData(1, 1).IsOpen);
-            Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, profile.DialogsShowedStates.Select(d => d.Id));
+            Assert.Equal(Enumerable.Range(1, 13), profile.DialogsShowedStates.Select(d => d.Id));
             Assert.Equal(11, profile.TrophiesData.Count);
             Assert.True(File.Exists(Path.Combine(folder, "Profiles")));
 

@@ -214,7 +214,7 @@ namespace Tests
             // What each level file says, read as GameplayController.LoadLevel reads it.
             XmlSerializer serializer = new XmlSerializer(typeof(GameplayLevel));
             string expected = "";
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < 12; i++)
             {
                 string file = Path.Combine(Host.DataPath, "Resources", "Levels", "World " + (i / 4 + 1), "Level " + (i % 4 + 1) + ".xml");
                 GameplayLevel level = (GameplayLevel)serializer.Deserialize(new StringReader(File.ReadAllText(file)));
