@@ -43,7 +43,8 @@ namespace Tests
                 }
                 if (world != 2) continue;
 
-                // World 2 passed: the map (its opening dialog too) shows world 3 with its first level open.
+                // World 2 passed: the map shows world 3 with its first level open. Its opening dialog
+                // plays here, and world 3's round pages still show after it.
                 ScenesController.LoadSceneAsync(Scenes.Map);
                 WaitForScene("Map");
                 Assert.Equal("Snowy Peaks", Find("Map/World Name").GetComponent<TMP_Text>().text);
