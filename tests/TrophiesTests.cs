@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using Solitaire;
 using UnityEngine;
 using UnityHost;
@@ -211,16 +210,8 @@ namespace Tests
             }
             Assert.Empty(Host.Errors);
 
-            // What each level file says, read as GameplayController.LoadLevel reads it.
-            XmlSerializer serializer = new XmlSerializer(typeof(GameplayLevel));
-            string expected = "";
-            for (int i = 0; i < 12; i++)
-            {
-                string file = Path.Combine(Host.DataPath, "Resources", "Levels", "World " + (i / 4 + 1), "Level " + (i % 4 + 1) + ".xml");
-                GameplayLevel level = (GameplayLevel)serializer.Deserialize(new StringReader(File.ReadAllText(file)));
-                if (level.TempEffectsIDInLevel.Count == 0) expected += "Level " + (i + 1) + " haven't temp effects\n";
-                if (level.ResourcesIDInLevel.Count > 0) expected += "Level " + (i + 1) + " have resources\n";
-            }
+            // Of the shipped levels only World 1 Level 4 (overall level 4) has temp effects, and none has resources.
+            string expected = string.Concat(new[] { 1, 2, 3, 5, 6, 7, 8, 9, 10, 11, 12 }.Select(i => "Level " + i + " haven't temp effects\n"));
             string logged = string.Concat(log.ToString().Split('\n').Where(line => line.StartsWith("Level ")).Select(line => line.TrimEnd('\r') + "\n"));
             Assert.Equal(expected, logged);
         }
