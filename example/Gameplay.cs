@@ -1,11 +1,12 @@
 // The Gameplay scene: the solitaire level (GameplayController) with its card prefab and layout,
 // the coins panel and the coins that fly to it, the combo, the undo and complete buttons, the
-// background, the tutorial holder, the UI blocker, the pause and finish windows, and the skills
+// background, the level tutorials, the UI blocker, the pause and finish windows, and the skills
 // (GameplaySkills). A timer that starts by itself begins the level (LoadLevel).
 using System.Collections.Generic;
 using Solitaire;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityHost;
 using static Example.Build;
@@ -91,7 +92,7 @@ namespace Example
             controller.UIEffectsBlockerObject = Obj("UI Effects Blocker", root, false);
             controller.UIEffectsExtraBlockerObject = Obj("UI Effects Extra Blocker", root, false);
 
-            Add<TutorialController>("Tutorial", root);
+            Tutorials(controller, Add<TutorialController>("Tutorial", root));
             PauseWindow(controller);
             FinishWindow(controller);
 
@@ -121,7 +122,65 @@ namespace Example
             end.DefaultTime = 0.5f;
             end.IsDisabledAfterMove = true;
             end.DefaultDelayDesableTime = 0.25f;
+            // There the multiplier shows what the best combo so far makes of the level's coins.
+            end.DefaultFinishMoveEvent.AddListener(controller.ResetComboMultiplier);
             controller.EndComboMovingObject = end;
+        }
+
+        /// <summary>The level tutorials, the page a level's file names (Level.TutorialPageInLevel): their
+        /// steps call the controller's tutorial hooks and listen to its named events.</summary>
+        private static void Tutorials(GameplayController controller, TutorialController tutorials)
+        {
+            // Page 1 (World 1 Level 1): the card on the pile; then, once the cards are handed out, the
+            // deck's top card is made a Six and drawn, so that the level's Seven of Diamonds fits, and
+            // the Sevens are pointed at and let through the page until a card is collected; then the deck.
+            TutorialPage rules = TutorialPage(tutorials, 1, "tutorial_level_page_1", 3);
+            Obj("Pointer", rules.PageSteps[0].transform).transform.localPosition = controller.CollectedCardPosition;
+            TutorialStep take = rules.PageSteps[1];
+            Listen(controller, take.EnabledEvents, take.DisabledEvents, "Cards Handed Out", take, "ActivateAllOtherEvents");
+            take.OtherEvents.Add(Call(_ => controller.SetCardValueForLastCardInDeck((int)CardValues.Six)));
+            take.OtherEvents.Add(Call(_ => controller.AddLastCardInDeckToCollection()));
+            take.OtherEvents.Add(Call(_ => controller.SelectActiveCardsOnThePlayingFieldWithValue((int)CardValues.Seven)));
+            take.OtherEvents.Add(Call(_ => controller.EnableFocrceClickToCardsOntThePlayingFieldWithValue((int)CardValues.Seven)));
+            Listen(controller, take.OtherEvents, take.DisabledEvents, "Card Collected", rules, "NextStep");
+            take.DisabledEvents.Add(Call(_ => controller.DeselectCardsOnThePlayingFieldWithValue((int)CardValues.Seven)));
+            take.DisabledEvents.Add(Call(_ => controller.DisableFocrceClickToCardsOntThePlayingFieldWithValue((int)CardValues.Seven)));
+            Obj("Pointer", rules.PageSteps[2].transform).transform.localPosition = controller.DeckCardPosition;
+
+            // Page 2 (World 1 Level 2): the wild card is pointed at, then let through the page until it
+            // is kept in the wild deck; then Undo, whose click also moves the page on.
+            TutorialPage wild = TutorialPage(tutorials, 2, "tutorial_level_page_2", 3);
+            foreach (TutorialStep step in wild.PageSteps.GetRange(0, 2))
+            {
+                step.EnabledEvents.Add(Call(_ => controller.SelectAllWildCardsOnThePlayingField()));
+                step.DisabledEvents.Add(Call(_ => controller.DeselectAllWildCardsOnThePlayingField()));
+            }
+            TutorialStep keep = wild.PageSteps[1];
+            keep.EnabledEvents.Add(Call(_ => controller.EnableFocrceClickToCardsOntThePlayingFieldWithValue((int)CardValues.Joker)));
+            Listen(controller, keep.EnabledEvents, keep.DisabledEvents, "Wild Card Collected", wild, "NextStep");
+            keep.DisabledEvents.Add(Call(_ => controller.DisableFocrceClickToCardsOntThePlayingFieldWithValue((int)CardValues.Joker)));
+            TutorialStep undo = wild.PageSteps[2];
+            undo.Objects.Add(controller.RemoveLastActionButtonState.CurrentButton);
+            undo.ButtonEvents.Add(Call(_ => wild.NextStep()));
+        }
+
+        /// <summary>A step's event: a hook called with the scene's arguments, or with the parameters'
+        /// values when it takes them.</summary>
+        private static ParameterizedEvent Call(UnityAction<object> hook, params Parameter[] parameters)
+        {
+            ParameterizedEvent call = new ParameterizedEvent { Parameters = new List<Parameter>(parameters), MainEvent = new Solitaire.Event() };
+            call.MainEvent.AddListener(hook);
+            return call;
+        }
+
+        /// <summary>The first events add a component's method, read by name, to the controller's named
+        /// event (or run it, if that one-off event is past); the second take it off again.</summary>
+        private static void Listen(GameplayController controller, List<ParameterizedEvent> add, List<ParameterizedEvent> remove, string gameplayEvent, Component target, string method)
+        {
+            Parameter name = new Parameter { ParameterName = gameplayEvent };
+            Parameter action = new Parameter { TargetObject = target.gameObject, ComponentName = target.GetType().Name, ParameterName = method, IsMethod = true };
+            add.Add(Call(controller.AddActionToGameplayEvent, name, action));
+            remove.Add(Call(controller.RemoveActionFromGameplayEvent, name, action));
         }
 
         /// <summary>The card: its face and shirt under "Main Elements" (turned 180° about y for face

@@ -155,24 +155,13 @@ namespace Example
             TutorialController tutorials = Add<TutorialController>("Tutorial", map.transform);
             for (int p = 1; p <= 2; p++)
             {
-                TutorialPage page = Add<TutorialPage>("Tutorial Page " + p, tutorials.transform, false);
-                page.gameObject.AddComponent<Blocker>();
-                page.Id = p;
+                TutorialPage page = TutorialPage(tutorials, p, "tutorial_map_page_" + p, 2);
                 page.WorldIdToAvailable = 1;
                 // Page 1 at world 1 level 1, page 2 at world 1's first hidden-object round.
                 if (p == 1) Set(page, "levelIdToAvailable", 1);
                 else page.HiddenObjectIdToAvailable = 1;
-                for (int s = 1; s <= 2; s++)
-                {
-                    TutorialStep step = Add<TutorialStep>("Step " + s, page.transform, false);
-                    Label("Text", step.transform, "tutorial_map_page_" + p + "_step_" + s + "_txt");
-                    Button("Next", step.transform, page.NextStep);
-                    page.PageSteps.Add(step);
-                }
-                Label("Skip Text", Button("Skip", page.transform, tutorials.Skip).transform, "tutorial_skip_txt");
                 // A closed page lets the next unseen page show.
                 page.ClosePageEvent.AddListener(map.CheckAvailableTutorial);
-                tutorials.Pages.Add(page);
             }
         }
 

@@ -265,11 +265,13 @@ namespace Solitaire
         }
         /// <summary>
         /// Unlinks the card from the cards above and below it, as the controller's RemoveRandomCards
-        /// does, and each card below re-checks its state with the card gone.
+        /// does, and each card below re-checks its state with the card gone. A tutorial's arrow on
+        /// it goes too: the controller's deselecting reaches only the cards left on the field.
         /// </summary>
         private void LeaveField()
         {
             Rigibody.simulated = false;
+            EnableArrow(false);
             for (int i = 0; i < TopLyingCards.Count; i++)
             {
                 TopLyingCards[i].BottomLyingCards.Remove(this);

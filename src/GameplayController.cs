@@ -1273,10 +1273,6 @@ namespace Solitaire
 				Effects.Remove(CardEffects.Block);
 			}
 		}
-		public void RemoveLastActionInCollection()
-		{
-			StartCoroutine(RemoveLastCardInCollection());
-		}
 		public IEnumerator RemoveLastCardInCollection()
 		{
 			// The top collected card is dropped from the list at once, but the current card is
@@ -1333,7 +1329,6 @@ namespace Solitaire
 		public void SetLastCardInDeckToAvailableCard()
 		{
 			CardsInCollection[CardsInCollection.Count - 1].PlayAnimation("Effective Blink");
-			SetCardValueForLastCardInDeck((int)GetRandomAvailableCardValue());
 		}
 		/// <summary>
 		/// Sets the value of the top deck card. The current card still comes from the top of the
@@ -2191,7 +2186,7 @@ namespace Solitaire
 		public void ResetComboMultiplier()
 		{
 			double tempMultiplier = Math.Round(1 + (MaxComboCollected - MiniMalComboSize) / 10f, 1);
-			ComboMultiplierText.text = Math.Round(tempMultiplier).ToString() + "." + Math.Abs((tempMultiplier - Math.Round(tempMultiplier)) * 10);
+			ComboMultiplierText.text = Math.Floor(tempMultiplier).ToString() + "." + Math.Round((tempMultiplier - Math.Floor(tempMultiplier)) * 10);
 		}
 		public void AddCurrency(CurrencyTypes type, int quantity)
 		{

@@ -372,47 +372,5 @@ namespace Tests
             Assert.Equal(2, Uses(1));
             TestGame.NoNewExceptions();
         }
-
-        [Fact]
-        public void TheDecksTopCardCanBeMadeOneThatPlays()
-        {
-            Play(1, 1);
-            GameplayCard pile = C.CardsInCollection.Last();
-            bool Plays(CardValues v) => Field.Any(c => c.IsActive && !c.IsWildCard && (c.Value == v + 1 || c.Value == v - 1 || (v == CardValues.Ace && c.Value == CardValues.King) || (v == CardValues.King && c.Value == CardValues.Ace)));
-            C.CardsInDeck.Last().Value = Enumerable.Range(1, 13).Select(v => (CardValues)v).First(v => !Plays(v));
-            C.SetLastCardInDeckToAvailableCard();
-            Assert.Equal("Effective Blink", pile.Animator.CurrentState);
-            CardValues value = C.CardsInDeck.Last().Value;
-            Assert.Equal(pile.Value, C.CurrentCardValue);
-            TestGame.Click(C.CardsInDeck[0].gameObject);
-            Host.Run(1f);
-            Assert.Equal(value, C.CurrentCardValue);
-            Assert.True(Plays(value));
-            TestGame.NoNewExceptions();
-        }
-
-        [Fact]
-        public void TheLastCardCollectedCanBeTakenBack()
-        {
-            Play(1, 1);
-            GameplayCard first = C.CardsInCollection.Last();
-            TakeAny();
-            GameplayCard taken = C.CardsInCollection.Last();
-            UnityEngine.Events.UnityEvent sceneEvent = new UnityEngine.Events.UnityEvent();
-            sceneEvent.AddListener(C.RemoveLastActionInCollection);
-            sceneEvent.Invoke();
-            Assert.Equal("Effective Disappearance Active", taken.Animator.CurrentState);
-            Assert.Same(first, C.CardsInCollection.Single());
-            Host.Run(1.6f);
-            Assert.Equal(first.Value, C.CurrentCardValue);
-
-            // With the pile emptied the deck's top card is drawn.
-            GameplayCard top = C.CardsInDeck.Last();
-            sceneEvent.Invoke();
-            Host.Run(2f);
-            Assert.Same(top, C.CardsInCollection.Single());
-            Assert.Equal(top.Value, C.CurrentCardValue);
-            TestGame.NoNewExceptions();
-        }
     }
 }

@@ -1,7 +1,8 @@
 // The card game (issue 4): a level dealt and played, undo, wild cards, finishing a level and the
-// pause window, each through the Gameplay scene; then the rules they rest on. The deal gives random
-// values, so a test that needs a card to fit (or not) sets that card's value first, as a fixed
-// shuffle would.
+// pause window, each through the Gameplay scene; then the rules they rest on. Issue 12: the
+// tutorials inside a level, played through by clicking, and the combo multiplier. The deal gives
+// random values, so a test that needs a card to fit (or not) sets that card's value first, as a
+// fixed shuffle would.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -291,6 +292,85 @@ namespace Tests
             }
             C.CurrentCardValue = CardValues.Two;
             Assert.True(C.CanBeCollected(Wild));
+        }
+
+        [Fact]
+        public void WorldOneLevelOneIsPlayedThroughItsTutorial()
+        {
+            TestGame.PlayLevel(1, 1, keepTutorial: true);
+            Assert.Equal("Collect a card one rank above or below the card on the pile.", Text("Tutorial Page 1/Step 1/Text"));
+            GameplayCard seven = Field.Single(c => c.IsStatic && c.Value == CardValues.Seven);
+            GameplayCard other = Field.First(c => c.IsActive && !c.IsWildCard && c != seven);
+            other.Value = CardValues.Five;
+            TestGame.Click(TestGame.Find("Tutorial Page 1/Step 1/Next"));
+            Host.Step();
+
+            // A Six is drawn for the pile, which the level's Seven fits: only the Seven is let through.
+            Assert.Equal("Click this card to collect it.", Text("Tutorial Page 1/Step 2/Text"));
+            Assert.Equal(CardValues.Six, C.CurrentCardValue);
+            Assert.Equal(6, C.CardsInDeck.Count);
+            Assert.True(seven.ArrowObject.activeSelf);
+            Assert.False(other.ArrowObject.activeSelf);
+            TestGame.Click(other.gameObject);
+            Assert.Contains(other, Field);
+            TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Assert.Equal(6, C.CardsInDeck.Count);
+            TestGame.Click(seven.gameObject);
+            Host.Step();
+            Assert.Same(seven, C.CardsInCollection.Last());
+            Assert.False(seven.ArrowObject.activeSelf);
+
+            Assert.Equal("No move? Click the deck to draw a card.", Text("Tutorial Page 1/Step 3/Text"));
+            Assert.False(TestGame.Profile.GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
+            TestGame.Click(TestGame.Find("Tutorial Page 1/Step 3/Next"));
+            Assert.False(TestGame.Find("Tutorial Page 1").activeInHierarchy);
+            Assert.True(TestGame.Profile.GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
+            TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Host.Run(1f);
+            Assert.Equal(5, C.CardsInDeck.Count);
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
+        public void TheWildCardTutorialLetsTheWildCardThroughAndMovesOnWithUndo()
+        {
+            TestGame.PlayLevel(1, 2, keepTutorial: true);
+            GameplayCard wild = Wild;
+            Assert.Equal("A wild card fits any card.", Text("Tutorial Page 2/Step 1/Text"));
+            Assert.True(wild.ArrowObject.activeSelf);
+            TestGame.Click(TestGame.Find("Tutorial Page 2/Step 1/Next"));
+            TestGame.Click(wild.gameObject);
+            Host.Step();
+            Assert.Equal(new[] { wild }, C.CardsInWildDeck);
+            Assert.False(wild.ArrowObject.activeSelf);
+
+            Assert.Equal("Use Undo to take back a move.", Text("Tutorial Page 2/Step 3/Text"));
+            TestGame.Click(Undo.gameObject);
+            Assert.False(TestGame.Find("Tutorial Page 2").activeInHierarchy);
+            Assert.Empty(C.CardsInWildDeck);
+            Assert.Contains(Field, c => c.IsWildCard);
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
+        public void AnEndedComboShowsTheMultiplierItGivesTheCoins()
+        {
+            TestGame.PlayLevel(2, 4);
+            Assert.Equal("1.0", Text("Gameplay/Combo Multiplier"));
+            foreach (int combo in new[] { 7, 8 })
+            {
+                for (int i = 0; i < combo; i++)
+                {
+                    GameplayCard card = Field.First(c => c.IsActive && !c.IsWildCard);
+                    card.Value = TestGame.NextRank(C.CurrentCardValue);
+                    TestGame.Click(card.gameObject);
+                }
+                Assert.Equal(combo, C.ComboCollected);
+                TestGame.Click(C.CardsInDeck.Last().gameObject);
+                Host.Run(1f);
+                Assert.Equal(combo == 7 ? "1.4" : "1.5", Text("Gameplay/Combo Multiplier"));
+            }
+            TestGame.NoNewExceptions();
         }
     }
 }

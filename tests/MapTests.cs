@@ -263,8 +263,11 @@ namespace Tests
             Assert.Equal("This is the map. Each world has its levels.", Text("Tutorial/Tutorial Page 1/Step 1/Text"));
             TestGame.Click(TestGame.Find("Tutorial/Tutorial Page 1/Step 1/Next"));
             Assert.True(Active("Tutorial/Tutorial Page 1/Step 2"));
+            Assert.False(TestGame.Profile.GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
             TestGame.Click(TestGame.Find("Tutorial/Tutorial Page 1/Step 2/Next"));
             Assert.False(Active("Tutorial/Tutorial Page 1"));
+            // Finishing a tutorial gives its trophy.
+            Assert.True(TestGame.Profile.GetTrophy(TrophiesTypes.TrophiesType1).Achieved);
             Assert.False(Active("Tutorial/Tutorial Page 2"));
 
             // Round 1 opens: on the next visit its page shows, and Skip closes it.

@@ -131,7 +131,7 @@ namespace Tests
 
         /// <summary>Comes to a level as the map does (the profile's current world and level, after
         /// the change), and waits for the deal to end.</summary>
-        public static string PlayLevel(int world, int level, Action<Profile> change = null)
+        public static string PlayLevel(int world, int level, Action<Profile> change = null, bool keepTutorial = false)
         {
             string folder = StartWithProfile();
             Profile.CurrentWorld = world;
@@ -140,16 +140,18 @@ namespace Tests
             MarkErrors();
             ScenesController.LoadSceneAsync("Gameplay");
             WaitForScene("Gameplay");
-            WaitForDeal();
+            WaitForDeal(keepTutorial);
             return folder;
         }
 
-        /// <summary>Every field card landed, the first deck card turned up, the overlaps found.</summary>
-        public static void WaitForDeal()
+        /// <summary>Every field card landed, the first deck card turned up, the overlaps found; the
+        /// level's tutorial, if it has one, skipped unless kept.</summary>
+        public static void WaitForDeal(bool keepTutorial = false)
         {
             GameplayController c = GameplayController.Instance;
             Assert.True(Host.RunUntil(() => c.CardsOnThePlayingField.All(x => x.IsPlayable) && c.CardsInCollection.Count == 1 && !c.CardsInCollection[0].IsMove, 20f), "the cards were not dealt");
             Host.Run(0.1f);
+            if (!keepTutorial && TutorialController.Instance.TutorialIsActive()) Click(Find("Tutorial/Tutorial Page " + TutorialController.Instance.CurrentPage.Id + "/Skip"));
         }
     }
 }
