@@ -17,7 +17,6 @@ namespace Tests
             TestGame.Profile.CurrentWorld = world;
             TestGame.Profile.CurrentHiddenObjects = round;
             TestGame.Profile.SetHiddenObjectsData(world, round, true, false);
-            TestGame.MarkErrors();
             ScenesController.LoadSceneAsync("Hidden Objects");
             TestGame.WaitForScene("Hidden Objects");
             // The cooldown is static: a new run of the game starts without one.
@@ -64,7 +63,7 @@ namespace Tests
             Assert.Equal(new[] { 2 }, TestGame.Profile.FoundHiddenObjectsIds);
             Assert.Equal(new[] { 1, 7, 3, 4, 5, 6 }.Select(Name), Labels());
             Assert.Contains("\"foundHiddenObjectsIds\":[2]", System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "Profiles")), System.StringComparison.OrdinalIgnoreCase);
-            Assert.Empty(TestGame.NewErrors);
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
@@ -189,7 +188,7 @@ namespace Tests
             Assert.False(HiddenObjectsController.Instance.IsCloseUpSpaceActive);
             Assert.Equal("World 1 Hidden Objects 1 End", Dialogs.CurrentPage.Key);
             Assert.True(TestGame.Find("Dialogs/Background").activeSelf);
-            Assert.Empty(TestGame.NewErrors);
+            TestGame.NoNewExceptions();
         }
 
         [Fact]

@@ -15,7 +15,6 @@ namespace Tests
         {
             string folder = TestGame.StartWithProfile();
             change?.Invoke(TestGame.Profile);
-            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Title/Play"));
             TestGame.Click(TestGame.Find("Difficulty Window/Apply"));
             TestGame.WaitForScene("Map");
@@ -51,7 +50,6 @@ namespace Tests
 
             TestGame.StartToTitle(folder);
             Assert.Equal(DifficultyModeTypes.Advanced, TestGame.Profile.DifficultyMode);
-            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Title/Play"));
             Assert.False(Active("Difficulty Window"));
             TestGame.WaitForScene("Map");

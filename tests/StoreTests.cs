@@ -25,7 +25,6 @@ namespace Tests
             TestGame.Click(TestGame.Find("Title/Play"));
             TestGame.Click(TestGame.Find("Difficulty Window/Apply"));
             TestGame.WaitForScene("Map");
-            TestGame.MarkErrors();
             TestGame.Click(TestGame.Find("Map/Store"));
             Assert.True(Active("Store Window"));
             return folder;

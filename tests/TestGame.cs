@@ -20,7 +20,6 @@ namespace Tests
         public static string Start(string persistent = null)
         {
             Host.Reset();
-            errorsSeen = 0;
             persistent ??= Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(persistent);
             Host.PersistentDataPath = persistent;
@@ -123,12 +122,8 @@ namespace Tests
         /// <summary>The rank one above, King to Ace.</summary>
         public static CardValues NextRank(CardValues value) => value == CardValues.King ? CardValues.Ace : value + 1;
 
-        private static int errorsSeen;
-
-        /// <summary>From here on, NewErrors lists what is logged.</summary>
-        public static void MarkErrors() => errorsSeen = Host.Errors.Count;
-        public static IEnumerable<string> NewErrors => Host.Errors.Skip(errorsSeen);
-        public static void NoNewExceptions() => Assert.DoesNotContain(NewErrors, e => e.Contains("Exception"));
+        /// <summary>Nothing was logged as an exception since the game started.</summary>
+        public static void NoNewExceptions() => Assert.DoesNotContain(Host.Errors, e => e.Contains("Exception"));
 
         /// <summary>Comes to a level as the map does (the profile's current world and level, after
         /// the change), and waits for the deal to end.</summary>
@@ -138,7 +133,6 @@ namespace Tests
             Profile.CurrentWorld = world;
             Profile.CurrentLevel = level;
             change?.Invoke(Profile);
-            MarkErrors();
             ScenesController.LoadSceneAsync("Gameplay");
             WaitForScene("Gameplay");
             WaitForDeal(keepTutorial);

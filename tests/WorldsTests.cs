@@ -14,7 +14,6 @@ namespace Tests
         public void ThreeStarsOnEveryLevelOfThreeWorldsAchieveTravellerAndTheMapPagesOnToWorld3()
         {
             StartWithProfile();
-            MarkErrors();
             for (int world = 1; world <= 3; world++)
             {
                 for (int level = 1; level <= 4; level++)
