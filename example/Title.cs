@@ -62,7 +62,7 @@ namespace Example
             Set(window, "windowText", Text("Text", window.transform));
             Set(window, "extraWindowText", Text("Extra Text", window.transform));
             List<GameObject> images = new List<GameObject>();
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < LoaderScene.WorldCount; i++)
             {
                 images.Add(Obj("Story Image " + (i + 1), window.transform, false));
                 StoryButton button = Add<StoryButton>("Story " + (i + 1), stories.transform);
@@ -90,10 +90,17 @@ namespace Example
             Set(wallpapers, "lockBackgroundObject", Obj("Lock", window.transform));
             Set(wallpapers, "setWallpaperButton", Button("Set", window.transform, wallpapers.SetWallpaper).gameObject);
             // One background a world's first and third level.
-            Set(wallpapers, "worldsToAvailable", new List<int> { 1, 1, 2, 2, 3, 3 });
-            Set(wallpapers, "levelsToAvailable", new List<int> { 1, 3, 1, 3, 1, 3 });
+            List<int> worlds = new List<int>();
+            List<int> levels = new List<int>();
             List<Sprite> backgrounds = new List<Sprite>();
-            for (int i = 1; i <= 6; i++) backgrounds.Add(Resources.Load<Sprite>("Backgrounds/Background " + i));
+            for (int i = 0; i < 2 * LoaderScene.WorldCount; i++)
+            {
+                worlds.Add(i / 2 + 1);
+                levels.Add(i % 2 * 2 + 1);
+                backgrounds.Add(Resources.Load<Sprite>("Backgrounds/Background " + (i + 1)));
+            }
+            Set(wallpapers, "worldsToAvailable", worlds);
+            Set(wallpapers, "levelsToAvailable", levels);
             Set(wallpapers, "backgrounds", backgrounds);
             Set(wallpapers, "nextButton", LookButton("Next", window.transform, wallpapers.NextBack));
             Set(wallpapers, "previousButton", LookButton("Previous", window.transform, wallpapers.PreviosBack));
@@ -105,7 +112,7 @@ namespace Example
         {
             DiaryWindow diary = Add<DiaryWindow>("Diary Window", menu, false);
             List<DiaryPage> pages = new List<DiaryPage>();
-            for (int p = 1; p <= 6; p++)
+            for (int p = 1; p <= 2 * LoaderScene.WorldCount; p++)
             {
                 DiaryPage page = Add<DiaryPage>("Page " + p, diary.transform, false);
                 // A page opens with the end dialog of its hidden-object round.
