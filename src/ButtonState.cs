@@ -188,10 +188,11 @@ namespace Solitaire
 
         private void OnEnable()
         {
-            // Resets the button on re-enable, since a pointer exit may have been missed while it
-            // was inactive.
-            ButtonImage.sprite = Normal;
+            // Resets the button on re-enable, since a pointer exit or release may have been missed
+            // while it was inactive; a disabled button keeps its disabled look.
+            ButtonImage.sprite = OnDisabled ? Disable : Normal;
             OnHover = false;
+            OnPressed = false;
         }
 
 

@@ -16,7 +16,7 @@ namespace Solitaire
         [SerializeField] private SpriteRenderer cardTempEffectSpriteRenderer;
         /// <summary>
         /// Kept below the controller's shortest spawn pause (15 s), so one temp effect ends before
-        /// the next is placed and the picker always finds a free card.
+        /// the next is placed.
         /// </summary>
         [Space]
         [SerializeField] private float lifeTime = 10f;

@@ -399,7 +399,10 @@ namespace Solitaire
 			// no resolver is used for the file read.
 			if (File.Exists(Application.dataPath + "/Resources/Levels/World " + CurrentWorld + "/Level " + CurrentLevel + ".xml"))
 			{
-				Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(XmlReader.Create(new FileStream(Application.dataPath + "/Resources/Levels/World " + CurrentWorld + "/Level " + CurrentLevel + ".xml", FileMode.Open, FileAccess.Read), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }));
+				using (XmlReader reader = XmlReader.Create(new FileStream(Application.dataPath + "/Resources/Levels/World " + CurrentWorld + "/Level " + CurrentLevel + ".xml", FileMode.Open, FileAccess.Read), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null, CloseInput = true }))
+				{
+					Level = (GameplayLevel)new XmlSerializer(typeof(GameplayLevel)).Deserialize(reader);
+				}
 			}
 			else
 			{
@@ -444,7 +447,7 @@ namespace Solitaire
 			// ordinary cards.
 			tempWildCardsInLevelCountToCollection = tempWildCardsInLevelCount - ProfilesController.Instance.CurrentProfile.GetCollectedWildCardsInLevelsCount(ProfilesController.Instance.CurrentProfile.CurrentWorld, ProfilesController.Instance.CurrentProfile.CurrentLevel);
 
-			for (int i = 0; i < Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 7 : 0); i++)
+			for (int i = 0; i < Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0); i++)
 			{
 				CardsInDeck.Add(CreateCard(DeckCardPosition + bufferDeckCardPositionWithOffset * i, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, i, false, true, true, CardEffects.Blank, 0));
 			}
@@ -828,7 +831,7 @@ namespace Solitaire
 			for (int i = 0; i < ProfilesController.Instance.CurrentProfile.CollectedWildCards.Count; i++)
 			{
 				GameplayCard tempCard = CreateCard(ProfilesController.Instance.CurrentProfile.CollectedWildCards[i], true, false, true, CollectedWildCardPosition + new Vector3(WildDeckSize.x / 3f * CardsInWildDeck.Count, 0, -0.2f * CardsInWildDeck.Count), Quaternion.Euler(new Vector3(0, 0, 0)), true);
-				tempCard.Layer = CardsInWildDeck.Count - 1;
+				tempCard.Layer = CardsInWildDeck.Count;
 				CardsInWildDeck.Add(tempCard);
 			}
 		}
@@ -2411,7 +2414,7 @@ namespace Solitaire
 						CurrencyMovingObject currentCurrencyMovingObject = GetAvailableMovingObject();
 						currentCurrencyMovingObject.CurrentCurrency.Type = CurrencyTypes.Coins;
 						currentCurrencyMovingObject.CurrentCurrency.Quantity = 5;
-						currentCurrencyMovingObject.transform.localPosition = CardsInDeck[i].transform.position;
+						currentCurrencyMovingObject.transform.position = CardsInDeck[i].transform.position;
 						currentCurrencyMovingObject.BufferFinishPosition = CardsParentObject.transform.InverseTransformPoint(CurrencyPanels[0].CurrencyIconImage.transform.position);
 
 						CardsInDeck[i].MoveForTime(CollectedCardPosition + new Vector3(0, 0, -0.2f * (CardsInCollection.Count + i)), Constants.CardMoveTime, true, null);
@@ -2470,9 +2473,10 @@ namespace Solitaire
 
 				try
 				{
-					// Random picks repeat until a card without a temp effect is found. Any
-					// exception, such as an empty list, only skips this round.
-					if (tempAllActiveCards.Count > 1)
+					// Random picks repeat until a card without a temp effect is found; with none
+					// free, none is picked. Any exception, such as an empty list, only skips this
+					// round.
+					if (tempAllActiveCards.Count > 1 && tempAllActiveCards.Exists(card => card.TempEffect == null))
 					{
 						do
 						{
@@ -2829,9 +2833,10 @@ namespace Solitaire
 		public void FullscreenValueChange()
 		{
 			// The window size is fixed at 1366×768 whenever fullscreen is toggled.
-			Screen.SetResolution(1366, 768, !Screen.fullScreen);
+			bool fullScreen = !Screen.fullScreen;
+			Screen.SetResolution(1366, 768, fullScreen);
 			AudioController.Instance.PlaySound(AudioKeys.Click1);
-			ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = Screen.fullScreen;
+			ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = fullScreen;
 			ProfilesController.Instance.SaveProfilesData();
 		}
 		public void CursorToggleValueChange(bool value)

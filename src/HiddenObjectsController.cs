@@ -465,13 +465,14 @@ namespace Solitaire
         }
         public void FullscreenValueChange()
         {
-            // The resolution is fixed at 1366x768 on every toggle. The fullScreen value read on
-            // the next lines may not reflect the change yet within this frame.
-            Screen.SetResolution(1366, 768, !Screen.fullScreen);
+            // The resolution is fixed at 1366x768 on every toggle. Screen.fullScreen does not
+            // reflect the change within this frame, so the new state is stored.
+            bool fullScreen = !Screen.fullScreen;
+            Screen.SetResolution(1366, 768, fullScreen);
 
             AudioController.Instance.PlaySound(AudioKeys.Click1);
 
-            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = Screen.fullScreen;
+            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = fullScreen;
             ProfilesController.Instance.SaveProfilesData();
         }
         /// <summary>

@@ -159,17 +159,16 @@ namespace Solitaire
         {
             if (Loading)
             {
-                // The fill goes up by deltaTime/AnimationTime while AnimationTime itself shrinks,
-                // so it ends above the linear share, for example 2.5 seconds gives more than 1.
+                // The unfilled share goes up by deltaTime/AnimationTime while AnimationTime itself
+                // shrinks, so the bar fills evenly and is full when the time is up.
                 if (AnimationTime > 0)
                 {
-                    ProgressImage.fillAmount += Time.deltaTime / AnimationTime;
+                    ProgressImage.fillAmount += (1 - ProgressImage.fillAmount) * Time.deltaTime / AnimationTime;
                     AnimationTime -= Time.deltaTime;
                 }
-                else if (AsyncLoading.progress >= 0.9f && Loading == true)
+                else if (AsyncLoading.progress >= 0.9f && Loading == true && !IsInvoking("Activate"))
                 {
-                    // This is called every frame until Activate clears Loading, so several
-                    // Activate calls may be queued.
+                    // Queued once; Activate clears Loading.
                     Invoke("Activate", DestroyTime);
                 }
             }

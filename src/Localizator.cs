@@ -62,8 +62,16 @@ public class Localizator
                 }        
             }
 
-            // Sets the window title through user32, so this only has effect on Windows.
-            SetWindowText(FindWindow(null, Application.productName), GetText("windowname_pc"));
+            // Sets the window title through user32, so this only has effect on Windows; where
+            // user32 is missing the title is left as it is.
+            try
+            {
+                SetWindowText(FindWindow(null, Application.productName), GetText("windowname_pc"));
+            }
+            catch
+            {
+
+            }
         }
         public static string GetText(string key)
         {

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -69,10 +70,10 @@ namespace Solitaire
                 }
             }
 
-            LoadLogo();
+            StartCoroutine(LoadLogo());
         }
 
-        private void LoadLogo()
+        private IEnumerator LoadLogo()
         {
             if (CurrentLogo != null)
             {
@@ -85,12 +86,13 @@ namespace Solitaire
                     string urlPath = Application.dataPath + "/Resources/Localization/" + Game.Instance.Language + "/gameLogo.png";
                     if (System.IO.File.Exists(urlPath))
                     {
-                        // A file URL is read synchronously through WWW with no wait, so the
-                        // texture may not be fully loaded yet.
+                        // Even a file URL loads asynchronously, so the request is waited for.
                         WWW image = new WWW("file:///" + urlPath);
+                        yield return image;
                         // The pivot is the bottom-left corner, at 10 pixels per unit.
                         CurrentLogo = Sprite.Create(image.texture, new Rect(0, 0, image.texture.width, image.texture.height), new Vector2(0, 0), 10);
                         CurrentImage.sprite = CurrentLogo;
+                        image.Dispose();
                     }
 
                 }

@@ -190,13 +190,14 @@ namespace Solitaire
         /// </summary>
         public void FullscreenValueChange()
         {
-            Screen.SetResolution(1366, 768, !Screen.fullScreen);
+            bool fullScreen = !Screen.fullScreen;
+            Screen.SetResolution(1366, 768, fullScreen);
 
             AudioController.Instance.PlaySound(AudioKeys.Click1);
 
-            // Screen.fullScreen may still report the old state in the frame SetResolution is
-            // called, so the stored value can lag one change behind.
-            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = Screen.fullScreen;
+            // Screen.fullScreen still reports the old state in the frame SetResolution is called,
+            // so the new state is stored.
+            ProfilesController.Instance.CurrentProfile.IsFullScreenEnable = fullScreen;
 
             ProfilesController.Instance.SaveProfilesData();
         }

@@ -848,9 +848,9 @@ namespace Solitaire
                 if (Items[i].Achieved) achievedItemQuantity++;
             }
             
-            // An empty item list also satisfies this check. There is no Achieved guard, so each
-            // call made while all items are held increases the trophy again.
-            if (achievedItemQuantity == Items.Count)
+            // An empty item list also satisfies this check. An achieved trophy is not increased
+            // again.
+            if (achievedItemQuantity == Items.Count && !GetTrophy(TrophiesTypes.TrophiesType10).Achieved)
             {
                 ProfilesController.Instance.CurrentProfile.IncreaseTrophyQuanity(TrophiesTypes.TrophiesType10, 1);
             }

@@ -28,9 +28,9 @@ namespace Solitaire
         private void Awake()
         {
             ScrollRectBasePosition = scrollRect.content.transform.localPosition;
-            // The starting x of the content is kept as the clamp limit for ScrollTo and
-            // MoveToTarget. If it is negative, the clamp range is inverted.
-            ScrollRectBaseLenght = scrollRect.content.transform.localPosition.x;
+            // The distance of the content's starting x from 0 is kept as the clamp limit for
+            // ScrollTo and MoveToTarget.
+            ScrollRectBaseLenght = Mathf.Abs(scrollRect.content.transform.localPosition.x);
         }
 
         public void ScrollToBase()

@@ -130,8 +130,8 @@ namespace Solitaire
         {
             if (Directory.Exists(Application.dataPath + "/../logo"))
             {
-                // Counts found files, but images are filled by slot index, so a gap (1 and 3
-                // present, 2 missing) still counts 2 and shows slots 0 and 1.
+                // Found files fill the slots in order, so a gap (1 and 3 present, 2 missing) shows
+                // 1 and 3 in slots 0 and 1.
                 int splashScreenCount = 0;
                 for (int i = 0; i < SplashScreenImages.Count; i++)
                 {
@@ -147,8 +147,9 @@ namespace Solitaire
 
                         // Pivot is the bottom-left corner and 10 pixels per unit; sizeDelta below
                         // makes the RectTransform match the native texture size.
-                        SplashScreenImages[i].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
-                        SplashScreenTransfroms[i].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        SplashScreenImages[splashScreenCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
+                        SplashScreenTransfroms[splashScreenCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        www.Dispose();
 
                         splashScreenCount += 1;
                     }    
@@ -177,8 +178,9 @@ namespace Solitaire
                         WWW www = new WWW("file:///" + nameToResolve);
                         yield return www;
 
-                        SplashScreenImages[i].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
-                        SplashScreenTransfroms[i].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        SplashScreenImages[splashScreenCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
+                        SplashScreenTransfroms[splashScreenCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        www.Dispose();
 
                         splashScreenCount += 1;
                     }    

@@ -36,6 +36,7 @@ namespace Solitaire
             this.gameObject.SetActive(true);
 
             this.Animator.Play("Enable");
+            this.StopAllCoroutines();
             this.StartCoroutine(this.AutoDisable());
         }
 

@@ -151,11 +151,11 @@ namespace Solitaire
 
         /// <summary>
         /// Index is zero-based, but files are numbered from one: index 0 maps to "Background 1.jpg"
-        /// under the data folder's Resources/Backgrounds.
+        /// under StreamingAssets/Backgrounds, which a build keeps as files that Windows can read.
         /// </summary>
         public static void Set(int index, Style style)
         {
-            string path = Application.dataPath + "/Resources/Backgrounds/Background " + (index + 1) + ".jpg";
+            string path = Application.streamingAssetsPath + "/Backgrounds/Background " + (index + 1) + ".jpg";
 
             // The registry style values must be written before the wallpaper call, because Windows
             // reads them when the wallpaper is applied.
@@ -178,6 +178,7 @@ namespace Solitaire
                 key.SetValue(@"WallpaperStyle", 1.ToString());
                 key.SetValue(@"TileWallpaper", 1.ToString());
             }
+            key.Close();
             // Failures from the native call are swallowed, so an unavailable user32 just leaves
             // the wallpaper unchanged.
             try

@@ -1,5 +1,5 @@
 // Stands in for Microsoft.Win32.Registry and RegistryKey: only what WallpaperController calls
-// (Registry.CurrentUser.OpenSubKey(name, writable), RegistryKey.SetValue). Values are kept in
+// (Registry.CurrentUser.OpenSubKey(name, writable), RegistryKey.SetValue, RegistryKey.Close). Values are kept in
 // registry.txt, one "HKCU\Control Panel\Desktop\Name=Value" a line, in WindowsState.Directory.
 // The game's build drops the framework's Microsoft.Win32.Registry so this one is used.
 using System;
@@ -44,6 +44,11 @@ namespace Microsoft.Win32
             lines.RemoveAll(line => line.StartsWith(prefix, StringComparison.Ordinal));
             lines.Add(prefix + value);
             File.WriteAllLines(path, lines);
+        }
+
+        /// <summary>Each value is written at once, so there is nothing left to flush.</summary>
+        public void Close()
+        {
         }
     }
 }

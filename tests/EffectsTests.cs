@@ -218,6 +218,24 @@ namespace Tests
         }
 
         [Fact]
+        public void WithEveryUncoveredCardHoldingATempEffectTheNextIsLeftOutAndPlayGoesOn()
+        {
+            Play(1, 4);
+            List<GameplayCard> held = C.GetAllActiveCardsOnThePlayingField();
+            Assert.True(held.Count > 1);
+            foreach (GameplayCard card in held)
+            {
+                card.CardTempEffect.LifeTime = 60f;
+                card.CreateTempEffect(CardTempEffects.Coins);
+            }
+            Host.Run(35f);
+            Assert.All(held, c => Assert.NotNull(c.TempEffect));
+            Take(held[0]);
+            Assert.Same(held[0], C.CardsInCollection.Last());
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
         public void ATempEffectActsWhenItsCardIsTakenAndLeavesIt()
         {
             Play(1, 4);

@@ -96,6 +96,15 @@ namespace Tests
         }
 
         [Fact]
+        public void InCasualModeTheDeckHasFiveCardsMoreAllWithinTheDeck()
+        {
+            Play(1, 1, p => p.DifficultyMode = DifficultyModeTypes.Casual);
+            Assert.Equal(12, C.CardsInDeck.Count);
+            Assert.All(C.CardsInDeck, c => Assert.InRange(At(c).x, C.DeckCardPosition.x, C.DeckCardPosition.x + C.DeckSize.x));
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
         public void UndoPutsEveryCardBackAsItWasBeforeTheMove()
         {
             Play(1, 1);
@@ -255,6 +264,7 @@ namespace Tests
             TestGame.Click(TestGame.Find("Pause Window/Shirt 2"));
             TestGame.Click(TestGame.Find("Pause Window/Suit 3"));
             C.MusicSlider.value = 0.3f;
+            TestGame.Click(TestGame.Find("Pause Window/Fullscreen Toggle"));
             TestGame.Click(TestGame.Find("Pause Window/Advanced"));
             Assert.True(TestGame.Find("Pause Window/Shirt 2/Border").activeSelf);
             Assert.Equal("Shirt 2", Field[0].ShirtSpriteRenderer.sprite.name);
@@ -269,6 +279,8 @@ namespace Tests
             Assert.Equal(2, TestGame.Profile.SelectedShirtIndex);
             Assert.Equal(3, TestGame.Profile.SelectedSuitIndex);
             Assert.Equal(0.3f, TestGame.Profile.MusicVolumeValue, 3);
+            Assert.False(TestGame.Profile.IsFullScreenEnable);
+            Assert.False(Screen.fullScreen);
             Assert.Equal(DifficultyModeTypes.Advanced, TestGame.Profile.DifficultyMode);
         }
 

@@ -253,6 +253,9 @@ namespace Tests
             Assert.True(Pause.activeSelf);
             Assert.True(Game.Instance.AnyWindowActive);
             Assert.True(TestGame.Find("Pause Window/Shirt 2/Border").activeSelf);
+            TestGame.Click(TestGame.Find("Pause Window/Fullscreen Toggle"));
+            Assert.False(Screen.fullScreen);
+            Assert.False(TestGame.Profile.IsFullScreenEnable);
             TestGame.Click(TestGame.Find("Pause Window/Continue"));
             Assert.False(Pause.activeSelf);
 

@@ -200,7 +200,7 @@ namespace Tests
             Assert.Contains(@"HKCU\Control Panel\Desktop\WallpaperStyle=2", registry);
             Assert.Contains(@"HKCU\Control Panel\Desktop\TileWallpaper=0", registry);
             string wallpaper = File.ReadAllText(Path.Combine(WindowsState.Directory, "wallpaper.txt"));
-            Assert.EndsWith("/Resources/Backgrounds/Background 1.jpg", wallpaper);
+            Assert.EndsWith("/StreamingAssets/Backgrounds/Background 1.jpg", wallpaper);
             Assert.True(File.Exists(wallpaper));
         }
 

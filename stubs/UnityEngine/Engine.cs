@@ -55,6 +55,7 @@ namespace UnityEngine
             Input.Clear();
             Physics2D.Clear();
             Screen.SetResolution(1366, 768, true);
+            Screen.EndFrame();
             Cursor.SetCursor(null, Vector2.zero, CursorMode.Auto);
         }
 
@@ -266,6 +267,8 @@ namespace UnityEngine
             invokes.Add(new InvokeEntry { Owner = owner, Method = method, Time = Now + time });
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Exists(i => i.Owner == (object)owner && i.Method == method);
+
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             invokes.RemoveAll(i => i.Owner == (object)owner && (method == null || i.Method == method));
@@ -451,6 +454,7 @@ namespace UnityEngine
                 pendingDestroy.Remove(item);
                 DestroyNow(item.target);
             }
+            Screen.EndFrame();
             Input.EndFrame();
         }
 

@@ -116,6 +116,7 @@ namespace UnityEngine
             internal set => persistent = value;
         }
 
+        public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string productName => "Solitaire";
         public static void Quit() => Engine.QuitRequested = true;
 
@@ -136,11 +137,16 @@ namespace UnityEngine
         public static int width { get; private set; } = 1366;
         public static int height { get; private set; } = 768;
 
-        public static void SetResolution(int width, int height, bool fullscreen)
+        private static (int width, int height, bool fullscreen)? pending;
+
+        /// <summary>As in Unity, the switch happens when the current frame is finished.</summary>
+        public static void SetResolution(int width, int height, bool fullscreen) => pending = (width, height, fullscreen);
+
+        internal static void EndFrame()
         {
-            Screen.width = width;
-            Screen.height = height;
-            fullScreen = fullscreen;
+            if (pending == null) return;
+            (width, height, fullScreen) = pending.Value;
+            pending = null;
         }
     }
 
@@ -222,21 +228,26 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
     }
 
+    /// <summary>A request that, like a download, is done only in a later frame; until then its
+    /// texture is a blank 8x8 one.</summary>
     public class WWW : IDisposable
     {
+        private readonly int frame = Engine.Frame;
+        private readonly Texture2D loaded;
+
         public WWW(string url)
         {
             this.url = url;
             string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
             while (path.StartsWith("//")) path = path.Substring(1);
-            if (File.Exists(path)) texture = Texture2D.FromFile(path);
+            if (File.Exists(path)) loaded = Texture2D.FromFile(path);
             else error = "Cannot connect to destination host";
         }
 
         public string url { get; }
-        public Texture2D texture { get; }
+        public Texture2D texture => isDone ? loaded : new Texture2D(8, 8);
         public string error { get; }
-        public bool isDone => true;
+        public bool isDone => Engine.Frame > frame;
         public void Dispose() { }
     }
 
