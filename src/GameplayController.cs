@@ -638,6 +638,7 @@ namespace Solitaire
 			// This stops the temporary-effect spawner and any dealing or shuffling still running
 			// before the results are shown.
 			StopAllCoroutines();
+			IsLevelComplete = true;
 			InvokeGameplayEvent("Level Complete");
 			EndTime = DateTime.Now;
 			int starsCount = 0;
@@ -1624,7 +1625,8 @@ namespace Solitaire
 				tempAllCardValues.Add(CardsInDeck[i].Value);
 			}
 
-			// With two or fewer entries, the first entry is moved to the end, so two cards swap.
+			// With two or fewer entries, the first entry is moved to the end, so two cards swap;
+			// with none (only wild cards left) there is nothing to mix.
 			if (tempAllCardSuits.Count > 2)
 			{
 				for (int i = 0; i < tempAllCardSuits.Count; i++)
@@ -1638,7 +1640,7 @@ namespace Solitaire
 					tempAllCardValues.Insert(tempRandomCardIndex, tempValue);
 				}
 			}
-			else
+			else if (tempAllCardSuits.Count > 0)
 			{
 				CardSuits tempSuit = tempAllCardSuits[0];
 				CardValues tempValue = tempAllCardValues[0];
@@ -2396,8 +2398,8 @@ namespace Solitaire
 		}
 		private IEnumerator ConvertCardsInDeckToCurrency()
 		{
-			// IsLevelComplete makes the finish sequence run once, even though several move and
-			// pickup callbacks can call CheckLevelToComplete.
+			// IsLevelComplete (also set by CompleteLevel) makes the finish sequence run once, even
+			// though several move and pickup callbacks can call CheckLevelToComplete.
 			if (!IsLevelComplete)
 			{
 				FinishComboButtonObject.SetActive(false);
@@ -2500,11 +2502,14 @@ namespace Solitaire
 		}
 		#endregion
 		/// <summary>
-		/// Takes a one-step undo snapshot of every card group, the face tallies, the profile's wild
-		/// cards and the per-level wild count. Each call replaces the previous snapshot.
+		/// Takes a one-step undo snapshot of every card group, the face tallies, the combo, the
+		/// currencies, the profile's wild cards and the per-level wild count. Each call replaces the
+		/// previous snapshot.
 		/// </summary>
 		public void AddCardsStateToBuffer()
 		{
+			BufferComboCollected = ComboCollected;
+			BufferCurrencies = Currencies.ConvertAll(currency => new Currency(currency.Type, currency.Quantity));
 			BufferCardValuesCollected.Clear();
 			BufferCardsInDeck.Clear();
 			BufferCardsOnThePlayingField.Clear();
@@ -2594,6 +2599,11 @@ namespace Solitaire
 				// Assigning through the property also updates the combo UI and the KingChain
 				// counters to the restored combo.
 				ComboCollected = BufferComboCollected;
+				for (int i = 0; i < BufferCurrencies.Count; i++)
+				{
+					Currencies[i].Quantity = BufferCurrencies[i].Quantity;
+				}
+				ResetCurrencyQuantityText();
 				for (int i = 0; i < BufferCardValuesCollected.Count; i++)
 				{
 					CardValuesCollected.Add(BufferCardValuesCollected[i]);

@@ -55,6 +55,12 @@ namespace Solitaire
         [Space]
         [SerializeField] private bool isCloseUpSpaceActive;
 
+        // The round played, kept for Restart, since completing it can move the profile on to the
+        // next world; and whether it is complete, so Skip does not complete it again.
+        [HideInInspector] private int currentWorld;
+        [HideInInspector] private int currentHiddenObjects;
+        [HideInInspector] private bool isComplete;
+
         [Space]
         [Header("Pause Window")]
         [SerializeField] private GameObject pauseWindowObject;
@@ -111,6 +117,9 @@ namespace Solitaire
 
         private void Start()
         {
+            currentWorld = ProfilesController.Instance.CurrentProfile.CurrentWorld;
+            currentHiddenObjects = ProfilesController.Instance.CurrentProfile.CurrentHiddenObjects;
+
             // The prefab path is built from the profile's current world and round numbers, so a
             // prefab must exist under Resources with exactly that name or the load returns null
             // and the cast fails.
@@ -222,6 +231,7 @@ namespace Solitaire
             // no unfound targets remain.
             if (CurrentSeachedHiddenObjects.Count <= 0)
             {
+                isComplete = true;
                 // World and round are copied before the profile is updated, so the delayed end
                 // dialog still names the round just finished.
                 int tempCurrentWorld = ProfilesController.Instance.CurrentProfile.CurrentWorld;
@@ -351,6 +361,8 @@ namespace Solitaire
         }
         public void Restart()
         {
+            ProfilesController.Instance.CurrentProfile.CurrentWorld = currentWorld;
+            ProfilesController.Instance.CurrentProfile.CurrentHiddenObjects = currentHiddenObjects;
             ScenesController.LoadScene(Scenes.HiddenObjects);
         }
         public void ToMap()
@@ -514,10 +526,15 @@ namespace Solitaire
 
         /// <summary>
         /// Completes the round with the same saving and reward steps as the last find, but opens
-        /// the end dialog at once with no delay.
+        /// the end dialog at once with no delay. A round already complete is left as it is.
         /// </summary>
         public void Skip()
         {
+            if (isComplete)
+            {
+                return;
+            }
+            isComplete = true;
             int tempCurrentWorld = ProfilesController.Instance.CurrentProfile.CurrentWorld;
             int tempCurrentHiddenObjects = ProfilesController.Instance.CurrentProfile.CurrentHiddenObjects;
 

@@ -40,6 +40,14 @@ namespace Tests
 
         private static void TakeAny() => Take(Field.First(c => c.IsActive && !c.IsWildCard && c.Effect == null));
 
+        private static GameplayCard Wild => Field.Single(c => c.IsWildCard);
+
+        /// <summary>Takes every other field card, made to fit, the wild card to the wild deck.</summary>
+        private static void TakeAllBut(GameplayCard kept)
+        {
+            while (Field.Any(c => c.IsActive && c != kept)) Take(Field.First(c => c.IsActive && c != kept));
+        }
+
         /// <summary>The number the card's effect shows, null when it shows none.</summary>
         private static string Shown(GameplayCard card)
         {
@@ -384,6 +392,7 @@ namespace Tests
             Assert.True(C.PauseWindowObject.activeSelf);
             TestGame.Click(TestGame.Find("Pause Window/Continue"));
 
+            TakeAny();
             Use(2);
             GameplayCard card = Field.First(c => c.IsActive && !c.IsWildCard);
             int coins = C.Currencies[0].Quantity;
@@ -396,6 +405,54 @@ namespace Tests
             Assert.Equal(coins + 5, C.Currencies[0].Quantity);
             Assert.Equal(0, Uses(2));
             Assert.Equal(6, Cooldown(2));
+
+            // Undo brings the card back with the coins and the combo as they were before.
+            TestGame.Click(TestGame.Find("Gameplay/Undo"));
+            Host.Run(0.5f);
+            Assert.Equal(coins, C.Currencies[0].Quantity);
+            Assert.Equal(1, C.ComboCollected);
+            Assert.Equal(Field.Count, C.Level.CardsStates.Count - 1);
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
+        public void CompleteClickedWhileTheLastCardIsDestroyedCompletesTheLevelOnce()
+        {
+            Play(1, 2);
+            GameplayCard last = Field.First(c => !c.IsWildCard && c.BottomLyingCards.Count == 0);
+            TakeAllBut(last);
+            TestGame.Click(C.CardsInWildDeck.Single().gameObject);
+            Host.Run(1f);
+            foreach (GameplayCard card in C.CardsInDeck) card.Value = CardValues.Seven;
+            last.Value = CardValues.King;
+            while (C.CardsInDeck.Count > 0) TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Host.Run(1f);
+            Assert.True(C.CompleteLevelButtonObject.activeSelf);
+
+            Use(2);
+            TestGame.Click(last.gameObject);
+            TestGame.Click(C.CompleteLevelButtonObject);
+            int coins = P.GetCurrency(CurrencyTypes.Coins).Quantity;
+            Host.Run(3f);
+            Assert.Equal(coins, P.GetCurrency(CurrencyTypes.Coins).Quantity);
+            TestGame.NoNewExceptions();
+        }
+
+        [Fact]
+        public void ShuffleWithOnlyTheWildCardLeftMixesNothingAndPlayGoesOn()
+        {
+            Play(2, 1, p => p.SetSkillEmergedStateWitId(1, true));
+            TakeAllBut(Wild);
+            while (C.CardsInDeck.Count > 0) TestGame.Click(C.CardsInDeck.Last().gameObject);
+            Host.Run(1f);
+            Assert.Equal(new[] { Wild }, Field);
+
+            Use(1);
+            Host.Run(2f);
+            Assert.False(C.UIBlockerObject.activeSelf);
+            TestGame.Click(Wild.gameObject);
+            Host.Run(1f);
+            Assert.Empty(Field);
             TestGame.NoNewExceptions();
         }
 

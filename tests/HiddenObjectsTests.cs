@@ -226,6 +226,17 @@ namespace Tests
             Assert.True(TestGame.Profile.GetWorldData(2).IsOpen);
             Assert.True(TestGame.Profile.GetLevelData(2, 1).IsOpen);
             Assert.Equal("World 1 Hidden Objects 2 End", Dialogs.CurrentPage.Key);
+
+            // The round stays the one played: Skip again passes nothing, Restart replays it.
+            TestGame.Click(TestGame.Find("Dialogs/Background/Skip"));
+            TestGame.Click(TestGame.Find("Hidden Objects/Skip"));
+            Assert.False(TestGame.Profile.GetHiddenObjectsData(2, 2).IsPassed);
+            Assert.False(Dialogs.GetDialogIsActive());
+            TestGame.Click(TestGame.Find("Hidden Objects/Menu"));
+            TestGame.Click(TestGame.Find("Pause Window/Restart"));
+            WaitForReload();
+            Assert.Equal("World 1 Hidden Objects Area 2(Clone)", HiddenObjectsController.Instance.HiddenObjectsArea.name);
+            TestGame.NoNewExceptions();
         }
 
         [Fact]
