@@ -1,6 +1,7 @@
 // Stands in for Microsoft.Win32.Registry and RegistryKey: only what WallpaperController calls
-// (Registry.CurrentUser.OpenSubKey(name, writable), RegistryKey.SetValue, RegistryKey.Close). Values are kept in
-// registry.txt, one "HKCU\Control Panel\Desktop\Name=Value" a line, in WindowsState.Directory.
+// (Registry.CurrentUser.OpenSubKey(name, writable), RegistryKey.SetValue, RegistryKey.Close).
+// Values are kept in registry.txt, one "HKCU\Control Panel\Desktop\Name=Value" a line, in
+// WindowsState.Directory.
 // The game's build drops the framework's Microsoft.Win32.Registry so this one is used.
 using System;
 using System.Collections.Generic;
