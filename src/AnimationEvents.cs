@@ -25,11 +25,11 @@ namespace Solitaire
 
         #region Methods
         /// <summary>
-        /// value is a list index. An out-of-range value throws.
+        /// index is a list index. An out-of-range index throws.
         /// </summary>
-        public void EnableEvent(int value)
+        public void EnableEvent(int index)
         {
-            Events[value].MainEvent.Invoke();
+            Events[index].MainEvent.Invoke();
         }
         /// <summary>
         /// Invokes only the first event whose name matches. An unknown name does nothing.

@@ -269,10 +269,10 @@ namespace Solitaire
         /// </summary>
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -280,7 +280,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
                 }
                 else
@@ -291,7 +291,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
 

@@ -412,20 +412,20 @@ namespace Solitaire
 			// The deck is fanned along DeckSize, divided by the deck card count plus 5 in Casual
 			// mode. For example, with DeckSize.x = 100 and 20 cards, each card is 5 units further
 			// along.
-			Vector3 bufferDeckCardPositionWithOffset = DeckSize / (Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0));
+			Vector3 deckCardOffset = DeckSize / (Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0));
 
-			int levelsDeckCount = Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0) + Level.CardsStates.Count;
+			int levelCardsCount = Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0) + Level.CardsStates.Count;
 			// This is ceiling division into 52-card decks, so enough generated values exist for
 			// every field and deck card. 52 cards gives 1 deck and 60 cards gives 2.
-			int decksCount = levelsDeckCount % 52 == 0 ? levelsDeckCount / 52 : levelsDeckCount / 52 + 1;
+			int decksCount = levelCardsCount % 52 == 0 ? levelCardsCount / 52 : levelCardsCount / 52 + 1;
 
 			System.Random tempRandom = new System.Random();
 
-			Dictionary<CardSuits, List<CardValues>> tempAllCards = new Dictionary<CardSuits, List<CardValues>>();
+			Dictionary<CardSuits, List<CardValues>> tempStaticCardValues = new Dictionary<CardSuits, List<CardValues>>();
 
 			int tempWildCardsInLevelCount = 0;
 			int tempWildCardsInLevelCountToCollection = 0;
-			int tempIndex = 0;
+			int tempMinimalLayer = 0;
 
 			List<GameplayCardState> tempTopCardsStatesList = new List<GameplayCardState>();
 			List<GameplayCard> tempTopCardsList = new List<GameplayCard>();
@@ -449,7 +449,7 @@ namespace Solitaire
 
 			for (int i = 0; i < Level.CardsInDeckCount + (ProfilesController.Instance.CurrentProfile.DifficultyMode == DifficultyModeTypes.Casual ? 5 : 0); i++)
 			{
-				CardsInDeck.Add(CreateCard(DeckCardPosition + bufferDeckCardPositionWithOffset * i, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, i, false, true, true, CardEffects.Blank, 0));
+				CardsInDeck.Add(CreateCard(DeckCardPosition + deckCardOffset * i, Quaternion.Euler(Vector3.up * 180f), CardSuits.Clubs, CardValues.Ace, false, false, false, i, false, true, true, CardEffects.Blank, 0));
 			}
 
 			for (int i = 0; i < Level.CardsStates.Count; i++)
@@ -465,13 +465,13 @@ namespace Solitaire
 				// generated decks below leave it out.
 				if (CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].IsStatic)
 				{
-					if (tempAllCards.ContainsKey(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit))
+					if (tempStaticCardValues.ContainsKey(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit))
 					{
-						tempAllCards[CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit].Add(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Value);
+						tempStaticCardValues[CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit].Add(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Value);
 					}
 					else
 					{
-						tempAllCards.Add(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit, new List<CardValues> { CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Value });
+						tempStaticCardValues.Add(CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Suit, new List<CardValues> { CardsOnThePlayingField[CardsOnThePlayingField.Count - 1].Value });
 					}
 				}
 			}
@@ -486,69 +486,69 @@ namespace Solitaire
 			// The cards with the lowest layer number are the candidates for carrying resource
 			// pickups. Entries in CardsStates line up index for index with CardsOnThePlayingField
 			// here.
-			tempIndex = GetMinimalCardsLayer();
+			tempMinimalLayer = GetMinimalCardsLayer();
 			for (int i = 0; i < Level.CardsStates.Count; i++)
 			{
-				if (Level.CardsStates[i].Layer == tempIndex)
+				if (Level.CardsStates[i].Layer == tempMinimalLayer)
 				{
 					tempTopCardsStatesList.Add(Level.CardsStates[i]);
 					tempTopCardsList.Add(CardsOnThePlayingField[i]);
 				}
 			}
 
-			int tempCurrentGriddCardIndex = 0;
-			int tempCurrentCardOnThePlayingFieldIndex = 0;
+			int tempCurrentGeneratedCardIndex = 0;
+			int tempCurrentCardIndex = 0;
 			for (int j = 0; j < decksCount; j++)
 			{
-				List<GameplayCardState> tempGriddCards = new List<GameplayCardState>();
+				List<GameplayCardState> tempGeneratedCards = new List<GameplayCardState>();
 				// Suits are cast from 0–3 and values from 1–13, so CardValues is expected to
 				// number Ace as 1 and King as 13.
 				for (int i = 0; i < 4; i++)
 				{
 					for (int k = 1; k <= 13; k++)
 					{
-						if (tempAllCards.ContainsKey((CardSuits)i))
+						if (tempStaticCardValues.ContainsKey((CardSuits)i))
 						{
-							if (!tempAllCards[(CardSuits)i].Contains((CardValues)k))
+							if (!tempStaticCardValues[(CardSuits)i].Contains((CardValues)k))
 							{
-								tempGriddCards.Add(new GameplayCardState(Vector3.zero, Quaternion.Euler(Vector3.zero), Quaternion.Euler(Vector3.zero), (CardSuits)i, (CardValues)k, false, false, false, 0, CardEffects.Blank, 0));
+								tempGeneratedCards.Add(new GameplayCardState(Vector3.zero, Quaternion.Euler(Vector3.zero), Quaternion.Euler(Vector3.zero), (CardSuits)i, (CardValues)k, false, false, false, 0, CardEffects.Blank, 0));
 							}
 						}
 						else
 						{
-							tempGriddCards.Add(new GameplayCardState(Vector3.zero, Quaternion.Euler(Vector3.zero), Quaternion.Euler(Vector3.zero), (CardSuits)i, (CardValues)k, false, false, false, 0, CardEffects.Blank, 0));
+							tempGeneratedCards.Add(new GameplayCardState(Vector3.zero, Quaternion.Euler(Vector3.zero), Quaternion.Euler(Vector3.zero), (CardSuits)i, (CardValues)k, false, false, false, 0, CardEffects.Blank, 0));
 						}
 					}
 				}
 				// The front card is moved to a random index as many times as the list has entries,
 				// which mixes the generated deck before it is dealt out.
-				for (int k = 0; k < tempGriddCards.Count; k++)
+				for (int k = 0; k < tempGeneratedCards.Count; k++)
 				{
-					GameplayCardState tempCard = tempGriddCards[0];
-					tempGriddCards.RemoveAt(0);
-					tempGriddCards.Insert(tempRandom.Next(tempGriddCards.Count), tempCard);
+					GameplayCardState tempCard = tempGeneratedCards[0];
+					tempGeneratedCards.RemoveAt(0);
+					tempGeneratedCards.Insert(tempRandom.Next(tempGeneratedCards.Count), tempCard);
 				}
 
-				tempCurrentGriddCardIndex = 0;
+				tempCurrentGeneratedCardIndex = 0;
 				// The assignment walks Cards, which holds the deck cards first and then the field
 				// cards, and the index carries over from one generated deck to the next. Static
 				// cards, Jokers and cards already in the wild deck are skipped, keep their own
 				// values and only reload their appearance.
-				while (tempCurrentGriddCardIndex < tempGriddCards.Count && tempCurrentCardOnThePlayingFieldIndex < Cards.Count)
+				while (tempCurrentGeneratedCardIndex < tempGeneratedCards.Count && tempCurrentCardIndex < Cards.Count)
 				{
-					if (!Cards[tempCurrentCardOnThePlayingFieldIndex].IsStatic)
+					if (!Cards[tempCurrentCardIndex].IsStatic)
 					{
-						if (!Cards[tempCurrentCardOnThePlayingFieldIndex].IsWildCard || (Cards[tempCurrentCardOnThePlayingFieldIndex].IsWildCard && Cards[tempCurrentCardOnThePlayingFieldIndex].Value != CardValues.Joker && !CardsInWildDeck.Contains(Cards[tempCurrentCardOnThePlayingFieldIndex])))
+						if (!Cards[tempCurrentCardIndex].IsWildCard || (Cards[tempCurrentCardIndex].IsWildCard && Cards[tempCurrentCardIndex].Value != CardValues.Joker && !CardsInWildDeck.Contains(Cards[tempCurrentCardIndex])))
 						{
-							Cards[tempCurrentCardOnThePlayingFieldIndex].Suit = tempGriddCards[tempCurrentGriddCardIndex].Suit;
-							Cards[tempCurrentCardOnThePlayingFieldIndex].Value = tempGriddCards[tempCurrentGriddCardIndex].Value;
-							tempCurrentGriddCardIndex++;
-							tempCurrentCardOnThePlayingFieldIndex++;
+							Cards[tempCurrentCardIndex].Suit = tempGeneratedCards[tempCurrentGeneratedCardIndex].Suit;
+							Cards[tempCurrentCardIndex].Value = tempGeneratedCards[tempCurrentGeneratedCardIndex].Value;
+							tempCurrentGeneratedCardIndex++;
+							tempCurrentCardIndex++;
 							continue;
 						}
 					}
-					Cards[tempCurrentCardOnThePlayingFieldIndex].LoadAppearance();
-					tempCurrentCardOnThePlayingFieldIndex++;
+					Cards[tempCurrentCardIndex].LoadAppearance();
+					tempCurrentCardIndex++;
 				}
 			}
 
@@ -1045,7 +1045,7 @@ namespace Solitaire
 					CardsInWildDeck.Remove(card);
 					ProfilesController.Instance.CurrentProfile.RemoveWildCardFromCollectedWildCards(new GameplayCardState(card));
 					ProfilesController.Instance.CurrentProfile.IncreaseTrophyQuanity(TrophiesTypes.TrophiesType7, 1);
-					ReycastWildCardsPosition();
+					RecalculateWildCardsPositions();
 				}
 				// When this was the last field card, the level check waits for the card's flight
 				// or the resource pickup to finish. The finish sequence therefore starts after the
@@ -1298,7 +1298,7 @@ namespace Solitaire
 				AddLastCardInDeckToCollection();
 			}
 		}
-		public void ReycastWildCardsPosition()
+		public void RecalculateWildCardsPositions()
 		{
 			for (int i = 0; i < CardsInWildDeck.Count; i++)
 			{
@@ -1796,32 +1796,32 @@ namespace Solitaire
 		{
 			// Picks a neighbouring value at random, with wrap-around. Ace downwards (0) becomes 2
 			// and King upwards (14) becomes Ace (1).
-			int tempIndex = (int)value + ((UnityEngine.Random.Range(0, 2) % 2 == 0) ? 1 : -1);
-			if (tempIndex <= 0)
+			int tempValue = (int)value + ((UnityEngine.Random.Range(0, 2) % 2 == 0) ? 1 : -1);
+			if (tempValue <= 0)
 			{
-				tempIndex = 2;
+				tempValue = 2;
 			}
-			else if (tempIndex >= 14)
+			else if (tempValue >= 14)
 			{
-				tempIndex = 1;
+				tempValue = 1;
 			}
-			return (CardValues)tempIndex;
+			return (CardValues)tempValue;
 		}
 		public CardValues GetRandomAvailableCardValue()
 		{
 			List<GameplayCard> tempCards = GetAllActiveCardsOnThePlayingField();
 			// Uses the same neighbour rule, based on a random active field card. There must be at
 			// least one active card.
-			int tempIndex = (int)tempCards[UnityEngine.Random.Range(0, tempCards.Count)].Value + ((UnityEngine.Random.Range(0, 2) % 2 == 0) ? 1 : -1);
-			if (tempIndex <= 0)
+			int tempValue = (int)tempCards[UnityEngine.Random.Range(0, tempCards.Count)].Value + ((UnityEngine.Random.Range(0, 2) % 2 == 0) ? 1 : -1);
+			if (tempValue <= 0)
 			{
-				tempIndex = 2;
+				tempValue = 2;
 			}
-			else if (tempIndex >= 14)
+			else if (tempValue >= 14)
 			{
-				tempIndex = 1;
+				tempValue = 1;
 			}
-			return (CardValues)tempIndex;
+			return (CardValues)tempValue;
 		}
 
 		public void SelectCardsOnThePlayingFieldWithValue(int value)

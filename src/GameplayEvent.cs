@@ -45,13 +45,13 @@ namespace Solitaire
         public void Initialize()
         {
             //Инициализация событий
-            VoidEvent += Stopper;
-            BoolEvent += Stopper;
-            IntEvent += Stopper;
-            StringEvent += Stopper;
-            FloatEvent += Stopper;
-            DoubleEvent += Stopper;
-            ObjectEvent += Stopper;
+            VoidEvent += EmptyHandler;
+            BoolEvent += EmptyHandler;
+            IntEvent += EmptyHandler;
+            StringEvent += EmptyHandler;
+            FloatEvent += EmptyHandler;
+            DoubleEvent += EmptyHandler;
+            ObjectEvent += EmptyHandler;
         }
 
         /// <summary>
@@ -227,7 +227,7 @@ namespace Solitaire
 
         /// <summary>
         /// Removing a handler that was never added leaves the delegate unchanged; removing the last
-        /// real handler leaves only the empty Stopper.
+        /// real handler leaves only the empty EmptyHandler.
         /// </summary>
         public void RemoveEvent(object delegateEvent)
         {
@@ -307,7 +307,7 @@ namespace Solitaire
         }
 
         //Вспомогательные методы
-        private void Stopper()
+        private void EmptyHandler()
         {
 
         }

@@ -60,10 +60,10 @@ namespace Solitaire
         /// </summary>
         public void LocalizeText()
         {
-            var temp = Localizator.GetText(Key);
+            var text = Localizator.GetText(Key);
             // Despite the flag's name, this uppercases the text.
-            if (ToLowe)temp = temp.ToUpper();
-            if(LocalizableText != null)LocalizableText.SetText(temp);
+            if (ToLowe)text = text.ToUpper();
+            if(LocalizableText != null)LocalizableText.SetText(text);
         }
         #endregion
     }

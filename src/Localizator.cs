@@ -55,10 +55,10 @@ public class Localizator
             {
                 // Each Row's first cell is the key and its last cell the value. Empty keys and
                 // duplicate keys are skipped, and the first occurrence wins.
-                string text = nodeList[i].FirstChild.FirstChild.InnerText;
-                if (!Text.ContainsKey(text) && text.Length >= 1)
+                string key = nodeList[i].FirstChild.FirstChild.InnerText;
+                if (!Text.ContainsKey(key) && key.Length >= 1)
                 {
-                    Text.Add(text, nodeList[i].LastChild.FirstChild.InnerText);
+                    Text.Add(key, nodeList[i].LastChild.FirstChild.InnerText);
                 }        
             }
 

@@ -186,10 +186,10 @@ namespace Solitaire
         /// </summary>
         public IEnumerator Pulsate()
         {
-            bool temp = true;
+            bool growing = true;
             while (true)
             {
-                if (temp)
+                if (growing)
                 {
                     if (gameObject.transform.localScale != new Vector3(1.1f, 1.1f, 1.1f))
                     {
@@ -197,7 +197,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = false;
+                        growing = false;
                     }
 
 
@@ -210,7 +210,7 @@ namespace Solitaire
                     }
                     else
                     {
-                        temp = true;
+                        growing = true;
                     }
                 }
 

@@ -501,24 +501,24 @@ namespace Solitaire
             // Uses the stage whose id equals HiddenObjectLevelInWorldCount, which is taken as the
             // last hidden-object stage of the current world. If it is missing, the result is null
             // and the next line throws.
-            HiddenObjectsData levelData = GetHiddenObjectsData(CurrentWorld, Game.Instance.HiddenObjectLevelInWorldCount);
+            HiddenObjectsData hiddenObjectsData = GetHiddenObjectsData(CurrentWorld, Game.Instance.HiddenObjectLevelInWorldCount);
 
-            if (levelData.IsPassed)
+            if (hiddenObjectsData.IsPassed)
             {
-                if (levelData.WorldIdToOpen != 0 && levelData.WorldIdToOpen <= Game.Instance.WorldCount && CanOpenWorld(levelData.WorldIdToOpen))
+                if (hiddenObjectsData.WorldIdToOpen != 0 && hiddenObjectsData.WorldIdToOpen <= Game.Instance.WorldCount && CanOpenWorld(hiddenObjectsData.WorldIdToOpen))
                 {
-                    if (!GetWorldData(levelData.WorldIdToOpen).IsOpen)
+                    if (!GetWorldData(hiddenObjectsData.WorldIdToOpen).IsOpen)
                     {
-                        MaximumAvailableWorld = levelData.WorldIdToOpen;
-                        SetWorldData(levelData.WorldIdToOpen, true);
+                        MaximumAvailableWorld = hiddenObjectsData.WorldIdToOpen;
+                        SetWorldData(hiddenObjectsData.WorldIdToOpen, true);
                     }
                     
                     // Unlike the other flows, the level is looked up in the target world, not
                     // CurrentWorld, because CurrentWorld is not switched here.
-                    if (levelData.LevelIdToOpen != 0 && !GetLevelData(levelData.WorldIdToOpen, levelData.LevelIdToOpen).IsOpen)
+                    if (hiddenObjectsData.LevelIdToOpen != 0 && !GetLevelData(hiddenObjectsData.WorldIdToOpen, hiddenObjectsData.LevelIdToOpen).IsOpen)
                     {
-                        MaximumAvailableLevel = levelData.LevelIdToOpen;
-                        SetLevelData(levelData.WorldIdToOpen, levelData.LevelIdToOpen, true, 0, false);
+                        MaximumAvailableLevel = hiddenObjectsData.LevelIdToOpen;
+                        SetLevelData(hiddenObjectsData.WorldIdToOpen, hiddenObjectsData.LevelIdToOpen, true, 0, false);
                     }
                 
                     ProfilesController.Instance.SaveProfilesData();

@@ -78,14 +78,14 @@ namespace Solitaire
             // can reach.
             Vector3 tempTargetPosition = new Vector2(Mathf.Clamp(targetPosition.x, -ScrollRectBaseLenght, ScrollRectBaseLenght), 0f);
 
-            float tempTime = 0f;
+            float tempProgress = 0f;
 
             // The exact equality ends because Lerp clamps t at 1, which takes about 0.2 seconds.
             while (ScrollRect.content.localPosition != tempTargetPosition)
             {
-                ScrollRect.content.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, tempTime);
+                ScrollRect.content.localPosition = Vector3.Lerp(tempBasePosition, tempTargetPosition, tempProgress);
 
-                tempTime += Time.deltaTime * 5f;
+                tempProgress += Time.deltaTime * 5f;
 
                 yield return null;
             }

@@ -132,7 +132,7 @@ namespace Solitaire
             {
                 // Found files fill the slots in order, so a gap (1 and 3 present, 2 missing) shows
                 // 1 and 3 in slots 0 and 1.
-                int splashScreenCount = 0;
+                int loadedCount = 0;
                 for (int i = 0; i < SplashScreenImages.Count; i++)
                 {
                     string nameToResolvePNG = Application.dataPath + "/../logo/" + (i + 1) + ".png";
@@ -147,25 +147,25 @@ namespace Solitaire
 
                         // Pivot is the bottom-left corner and 10 pixels per unit; sizeDelta below
                         // makes the RectTransform match the native texture size.
-                        SplashScreenImages[splashScreenCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
-                        SplashScreenTransfroms[splashScreenCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        SplashScreenImages[loadedCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
+                        SplashScreenTransfroms[loadedCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
                         www.Dispose();
 
-                        splashScreenCount += 1;
+                        loadedCount += 1;
                     }    
                 }
 
                 // With no files found, SplashScreenCount keeps its serialized value and nothing is
                 // shown.
-                if(splashScreenCount > 0)
+                if(loadedCount > 0)
                 {
-                    SplashScreenCount = splashScreenCount;
+                    SplashScreenCount = loadedCount;
                     StartCoroutine(SetSplash(CurrentSplashScreen));
                 }
             }
             else if(Directory.Exists(Application.dataPath + "/Resources/logo/"))
             { 
-                int splashScreenCount = 0;
+                int loadedCount = 0;
                 for (int i = 0; i < SplashScreenImages.Count; i++)
                 {
                     string nameToResolvePNG = Application.dataPath + "/Resources/logo/" + (i + 1) + ".png";
@@ -178,17 +178,17 @@ namespace Solitaire
                         WWW www = new WWW("file:///" + nameToResolve);
                         yield return www;
 
-                        SplashScreenImages[splashScreenCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
-                        SplashScreenTransfroms[splashScreenCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
+                        SplashScreenImages[loadedCount].sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0, 0), 10.0f);
+                        SplashScreenTransfroms[loadedCount].sizeDelta = new Vector2(www.texture.width, www.texture.height);
                         www.Dispose();
 
-                        splashScreenCount += 1;
+                        loadedCount += 1;
                     }    
                 }
 
-                if(splashScreenCount > 0)
+                if(loadedCount > 0)
                 {
-                    SplashScreenCount = splashScreenCount;
+                    SplashScreenCount = loadedCount;
                     StartCoroutine(SetSplash(CurrentSplashScreen));
                 }
             }
