@@ -198,7 +198,7 @@ namespace Solitaire
 
         public bool GetDialogIsActive()
         {
-            return CurrentPage == null ? false : true;
+            return CurrentPage != null;
         }
 
         /// <summary>
@@ -286,8 +286,8 @@ namespace Solitaire
             }
 
 
-            // Zero means no animation for this step.
-            if (step.Animation != 0)
+            // Blank means no animation for this step.
+            if (step.Animation != DialogAnimations.Blank)
             {
                 switch (step.Animation)
                 {

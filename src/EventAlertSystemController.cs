@@ -30,7 +30,7 @@ namespace Solitaire
         private List<EventAlert> eventAlertsQueue = new List<EventAlert>();
 
 
-        public static new EventAlertSystemController Instance
+        public static EventAlertSystemController Instance
         {
             get
             {

@@ -118,7 +118,7 @@ namespace Solitaire
         {
             List<GameplayCard> tempCardsInDeck = GameplayController.Instance.CardsInDeck;
             Vector3 tempPosition = tempCardsInDeck.Count > 0 ? tempCardsInDeck[tempCardsInDeck.Count - 1].transform.localPosition : GameplayController.Instance.DeckCardPosition;
-            tempCardsInDeck.Add(GameplayController.Instance.CreateCard(tempPosition, Quaternion.Euler(Vector3.up * 180f), (CardSuits)Random.Range(0, 4), (CardValues)Random.Range(1, 14), false, false, false, tempCardsInDeck.Count, false, true, true, CardEffects.Blank, 0));
+            tempCardsInDeck.Add(GameplayController.Instance.CreateCard(tempPosition, Quaternion.Euler(Vector3.up * 180f), (CardSuits)Random.Range(0, (int)CardSuits.EnumCount), (CardValues)Random.Range((int)CardValues.Ace, (int)CardValues.King + 1), false, false, false, tempCardsInDeck.Count, false, true, true, CardEffects.Blank, 0));
         }
         private void RemoveCardFromDeck()
         {

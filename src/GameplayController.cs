@@ -501,11 +501,9 @@ namespace Solitaire
 			for (int j = 0; j < decksCount; j++)
 			{
 				List<GameplayCardState> tempGeneratedCards = new List<GameplayCardState>();
-				// Suits are cast from 0–3 and values from 1–13, so CardValues is expected to
-				// number Ace as 1 and King as 13.
-				for (int i = 0; i < 4; i++)
+				for (int i = 0; i < (int)CardSuits.EnumCount; i++)
 				{
-					for (int k = 1; k <= 13; k++)
+					for (int k = (int)CardValues.Ace; k <= (int)CardValues.King; k++)
 					{
 						if (tempStaticCardValues.ContainsKey((CardSuits)i))
 						{
@@ -2780,9 +2778,9 @@ namespace Solitaire
 				SoundSlider.value = ProfilesController.Instance.CurrentProfile.SoundVolumeValue;
 				FullscreenToggle.isOn = Screen.fullScreen;
 				CursorToggle.isOn = ProfilesController.Instance.CurrentProfile.IsCursorEnable;
-				// A profile without a difficulty mode gets mode 1. Otherwise button mode - 1 is
+				// A profile without a difficulty mode gets Casual. Otherwise button mode - 1 is
 				// shown as selected by being disabled.
-				if (ProfilesController.Instance.CurrentProfile.DifficultyMode != default(DifficultyModeTypes))
+				if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.Blank)
 				{
 					for (int i = 0; i < DifficultyMultipleButtonsStates.Count; i++)
 					{
@@ -2792,7 +2790,7 @@ namespace Solitaire
 				}
 				else
 				{
-					SetDifficultyMode(1);
+					SetDifficultyMode((int)DifficultyModeTypes.Casual);
 				}
 			}
 			PauseWindowObject.SetActive(value);

@@ -425,7 +425,7 @@ namespace Solitaire
                 }
                 else
                 {
-                    SetDifficultyMode(1);
+                    SetDifficultyMode((int)DifficultyModeTypes.Casual);
                 }
             }
 

@@ -39,8 +39,8 @@ namespace Solitaire
             {
                 currentCooldownTime = value;
                 
-                Instance.CooldownTimeScaleImage.fillAmount = 1 - (float)CurrentCooldownTime / (float)Instance.BaseCooldownTime;
-                Instance.CooldownTimeFillerMove.SetFillAmount(1 - (float)CurrentCooldownTime / (float)Instance.BaseCooldownTime);
+                Instance.CooldownTimeScaleImage.fillAmount = 1 - CurrentCooldownTime / Instance.BaseCooldownTime;
+                Instance.CooldownTimeFillerMove.SetFillAmount(1 - CurrentCooldownTime / Instance.BaseCooldownTime);
             } 
         }
 
@@ -65,8 +65,8 @@ namespace Solitaire
             {
                 CooldownTimeFillerMove.transform.localEulerAngles = new Vector3(90, 180, 0);
 
-                CooldownTimeScaleImage.fillAmount = 1 - (float)CurrentCooldownTime / (float)BaseCooldownTime;
-                CooldownTimeFillerMove.SetFillAmount(1 - (float)CurrentCooldownTime / (float)BaseCooldownTime);
+                CooldownTimeScaleImage.fillAmount = 1 - CurrentCooldownTime / BaseCooldownTime;
+                CooldownTimeFillerMove.SetFillAmount(1 - CurrentCooldownTime / BaseCooldownTime);
             }
         }
 

@@ -40,7 +40,7 @@ namespace Solitaire
 
 
 
-        public static new LoadingScreen Instance
+        public static LoadingScreen Instance
         {
             get
             {

@@ -279,7 +279,7 @@ namespace Solitaire
                 }
                 else
                 {
-                    SetDifficultyMode(1);
+                    SetDifficultyMode((int)DifficultyModeTypes.Casual);
                 }
             }
 

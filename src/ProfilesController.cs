@@ -165,7 +165,7 @@ namespace Solitaire
             profile.Name = name;
 
             // Fill currencies
-            for (int i = 0; i < 1; i++)
+            for (int i = 0; i < (int)CurrencyTypes.EnumCount; i++)
             {
                 profile.Currencies.Add(new Currency((CurrencyTypes)i, 0));
             }
@@ -194,13 +194,13 @@ namespace Solitaire
                         // last level they point to level 1 of the next world, or 0 when there is
                         // no next world. For example, with 3 worlds of 10 levels, world 1 level 10
                         // links to world 2 level 1, and world 3 level 10 links to 0.
-                        hiddenObjectsStates.Add(new HiddenObjectsData(hiddenObjectsStates.Count + 1, false, false, j + 1 == Game.Instance.LevelInWorldCount ? (i + 1 + 1 <= Game.Instance.WorldCount ? i + 1 + 1 : 0) : 0, j + 1 != Game.Instance.LevelInWorldCount ? (j + 1 + 1) : (i + 1 + 1 > Game.Instance.WorldCount ? 0 : 1), 0));
+                        hiddenObjectsStates.Add(new HiddenObjectsData(hiddenObjectsStates.Count + 1, false, false, j + 1 == Game.Instance.LevelInWorldCount ? (i + 2 <= Game.Instance.WorldCount ? i + 2 : 0) : 0, j + 1 != Game.Instance.LevelInWorldCount ? (j + 2) : (i + 2 > Game.Instance.WorldCount ? 0 : 1), 0));
                     }
                     else
                     {
                         // An ordinary level links to level j+2. The world's last level links to
                         // world i+2, level 1.
-                        levelStates.Add(new LevelData(j + 1, false, false, 0, j + 1 == Game.Instance.LevelInWorldCount ? (i + 1 + 1) : 0, j + 1 == Game.Instance.LevelInWorldCount ? 1 : (j + 1 + 1), 0));
+                        levelStates.Add(new LevelData(j + 1, false, false, 0, j + 1 == Game.Instance.LevelInWorldCount ? (i + 2) : 0, j + 1 == Game.Instance.LevelInWorldCount ? 1 : (j + 2), 0));
                     }
                 }
 
@@ -284,7 +284,7 @@ namespace Solitaire
             profile.Name = ProfileNameInputField.text;
 
             // Fill currencies
-            for (int i = 0; i < 1; i++)
+            for (int i = 0; i < (int)CurrencyTypes.EnumCount; i++)
             {
                 profile.Currencies.Add(new Currency((CurrencyTypes)i, 0));
             }
@@ -306,11 +306,11 @@ namespace Solitaire
                     {
                         levelStates.Add(new LevelData(j + 1, false, false, 0, 0, 0, hiddenObjectsStates.Count + 1));
 
-                        hiddenObjectsStates.Add(new HiddenObjectsData(hiddenObjectsStates.Count + 1, false, false, j + 1 == Game.Instance.LevelInWorldCount ? (i + 1 + 1 <= Game.Instance.WorldCount ? i + 1 + 1 : 0) : 0, j + 1 != Game.Instance.LevelInWorldCount ? (j + 1 + 1) : (i + 1 + 1 > Game.Instance.WorldCount ? 0 : 1), 0));
+                        hiddenObjectsStates.Add(new HiddenObjectsData(hiddenObjectsStates.Count + 1, false, false, j + 1 == Game.Instance.LevelInWorldCount ? (i + 2 <= Game.Instance.WorldCount ? i + 2 : 0) : 0, j + 1 != Game.Instance.LevelInWorldCount ? (j + 2) : (i + 2 > Game.Instance.WorldCount ? 0 : 1), 0));
                     }
                     else
                     {
-                        levelStates.Add(new LevelData(j + 1, false, false, 0, j + 1 == Game.Instance.LevelInWorldCount ? (i + 1 + 1) : 0, j + 1 == Game.Instance.LevelInWorldCount ? 1 : (j + 1 + 1), 0));
+                        levelStates.Add(new LevelData(j + 1, false, false, 0, j + 1 == Game.Instance.LevelInWorldCount ? (i + 2) : 0, j + 1 == Game.Instance.LevelInWorldCount ? 1 : (j + 2), 0));
                     }
                 }
                 
@@ -450,7 +450,7 @@ namespace Solitaire
             {
                 DataContractJsonSerializer dataContractJsonSerializer = new DataContractJsonSerializer(typeof(ProfilesData));
 
-                using (FileStream fileStream = new FileStream(Application.persistentDataPath + "/" + "Profiles", FileMode.OpenOrCreate, FileAccess.Read))
+                using (FileStream fileStream = new FileStream(Application.persistentDataPath + "/Profiles", FileMode.OpenOrCreate, FileAccess.Read))
                 {
                     ProfilesData = (ProfilesData)dataContractJsonSerializer.ReadObject(fileStream);
                 }
@@ -467,7 +467,7 @@ namespace Solitaire
 
                 // FileMode.Create truncates the old file. If writing fails part-way, the file may
                 // be left incomplete, and the error is only logged.
-                using (FileStream fileStream = new FileStream(Application.persistentDataPath + "/" + "Profiles", FileMode.Create, FileAccess.Write))
+                using (FileStream fileStream = new FileStream(Application.persistentDataPath + "/Profiles", FileMode.Create, FileAccess.Write))
                 {
                     dataContractJsonSerializer.WriteObject(fileStream, ProfilesData);
                 }

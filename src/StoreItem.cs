@@ -93,8 +93,6 @@ namespace Solitaire
                 }
                 else
                 {
-                    AchievedObject item = ProfilesController.Instance.CurrentProfile.GetItemStateWithId(Id);
-
                     PriceText.text = Price.Quantity.ToString();
 
                     OpenInLevelText.gameObject.SetActive(true);
