@@ -37,9 +37,6 @@ namespace Solitaire
 		}
         #endregion
 
-        /// <summary>
-        /// A parameterless constructor, kept alongside the two-argument one.
-        /// </summary>
         public AchievedObject()
         {
 

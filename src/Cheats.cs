@@ -68,7 +68,7 @@ namespace Solitaire
                 }
             }
             // KeypadPlus adds 500 of every currency type, from index 0 up to but not including
-            // Size.
+            // EnumCount.
             if (Input.GetKeyDown(KeyCode.KeypadPlus))
             {
                 for (int i = 0; i < (int)CurrencyTypes.EnumCount; i++)
@@ -101,8 +101,8 @@ namespace Solitaire
                             LevelData levelData = worldData.LevelsData[j];
                             if (levelData.IsOpen && !levelData.IsPassed)
                             {
-                                // The arguments true, 3, true mark the level as open with 3 and
-                                // passed.
+                                // The arguments true, 3, true mark the level as open, with 3 stars
+                                // and passed.
                                 ProfilesController.Instance.CurrentProfile.SetLevelData(worldData.Id, levelData.Id, true, 3, true);
 
                                 ProfilesController.Instance.CurrentProfile.CurrentWorld = worldData.Id;

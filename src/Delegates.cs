@@ -6,13 +6,10 @@ namespace Solitaire
 {
     /// <summary>
     /// Типы делегатов
+    /// The members only name a value type and carry no behaviour.
     /// </summary>
     public enum DelegatesTypes
     {
-        /// <summary>
-        /// These names cover the value types listed below. The members only label a type and carry
-        /// no behaviour.
-        /// </summary>
         Void,
         Bool,
         Int,

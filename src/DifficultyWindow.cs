@@ -28,7 +28,7 @@ namespace Solitaire
 
         /// <summary>
         /// Opening the window with no mode set defaults the profile to Casual, so the indexing
-        /// below never uses None.
+        /// below never uses Blank.
         /// </summary>
         private void OnEnable()
         {
@@ -52,7 +52,7 @@ namespace Solitaire
                 this.TextsObjects[i].SetActive(false);
             }
 
-            // This assumes None is 0 and selectable modes start at 1. For example, a mode value of
+            // This assumes Blank is 0 and selectable modes start at 1. For example, a mode value of
             // 2 disables button 1 and shows text 1.
             this.MultipleButtonsStates[(int)ProfilesController.Instance.CurrentProfile.DifficultyMode - 1].Disabled();
             this.TextsObjects[(int)ProfilesController.Instance.CurrentProfile.DifficultyMode - 1].SetActive(true);
@@ -60,7 +60,7 @@ namespace Solitaire
 
         /// <summary>
         /// The int comes from the button's UnityEvent and must be a valid mode value of 1 or more;
-        /// None would index -1.
+        /// Blank would index -1.
         /// </summary>
         public void SelectDifficultyMode(int value)
         {

@@ -412,8 +412,8 @@ namespace Solitaire
                 FullscreenToggle.isOn = Screen.fullScreen;
                 CursorToggle.isOn = ProfilesController.Instance.CurrentProfile.IsCursorEnable;
 
-                // Difficulty enum values map to buttons offset by one, with NoneType below the
-                // first. An unset difficulty is saved as 1 when the menu first opens.
+                // Difficulty enum values map to buttons offset by one, with Blank below the
+                // first. An unset difficulty is saved as Casual when the menu first opens.
                 if (ProfilesController.Instance.CurrentProfile.DifficultyMode != DifficultyModeTypes.Blank)
                 {
                     for (int i = 0; i < DifficultyMultipleButtonsStates.Count; i++)

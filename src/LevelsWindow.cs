@@ -242,14 +242,14 @@ namespace Solitaire
 
             // Переменные для уровней и событий
             MapLevel availableLevel = null;
-            // Worlds are numbered from 1, so world 1 uses PointerPositions[0], and the list needs
-            // at least as many entries as there are worlds.
             MapHiddenObjectLevel availableHiddenObjectLevel = null;
 
             // Изменения заголовка
             WorldNameText.text = Localizator.GetText("world_" + value.ToString() + "_name_txt");
 
             // Перемещение указателя
+            // Worlds are numbered from 1, so world 1 uses PointerPositions[0], and the list needs
+            // at least as many entries as there are worlds.
             PointerMovingObject.MoveTo(PointerPositions[value - 1]);
 
             // Если мир открыт

@@ -5,13 +5,11 @@ namespace Solitaire
 {
     /// <summary>
     /// Типы окон диалога
+    /// Show and Hide entries come in pairs per character, so adding a character means adding
+    /// both.
     /// </summary>
     public enum DialogAnimations
     {
-        /// <summary>
-        /// Show and Hide entries come in pairs per character, so adding a character means adding
-        /// both.
-        /// </summary>
         Blank,
         Character1Show,
         Character1Hide,

@@ -6,7 +6,8 @@ namespace Solitaire
 {
     /// <summary>
     /// Options screen singleton that survives scene loads; every change is written to the current
-    /// profile and saved at once.
+    /// profile and saved at once. Shirt, suit and difficulty indices are one-based, so index 1
+    /// selects list element 0.
     /// </summary>
     public class OptionsController : MonoBehaviour
     {
@@ -14,9 +15,6 @@ namespace Solitaire
 
         #region Private
 
-        /// <summary>
-        /// Shirt, suit and difficulty indices are one-based, so index 1 selects list element 0.
-        /// </summary>
         private static OptionsController instance;
 
         [Space]

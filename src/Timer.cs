@@ -144,7 +144,7 @@ namespace Solitaire
                 StartEvent.Invoke();
             }
 
-            // Set last, so StartEvent listeners see IsAvailable as false.
+            // Set last, so StartEvent listeners see IsAvailable as false unless the timer was running.
             IsAvailable = true;
         }
         public void StopTimer()
