@@ -11,9 +11,9 @@ namespace Solitaire
 
         [SerializeField] private GameObject mapWindowObject;
 
-        [SpaceAttribute][SerializeField] private GameObject gameplayWindowObject;
+        [Space][SerializeField] private GameObject gameplayWindowObject;
 
-        [SpaceAttribute][SerializeField] private GameObject minigameWindowObject;
+        [Space][SerializeField] private GameObject minigameWindowObject;
         private void Awake()
         {
             // The object destroys itself unless one of the two marker files exists, so the

@@ -8,20 +8,20 @@ namespace Solitaire
     public class ColliderEvenets : MonoBehaviour
     {
 
-        [SpaceAttribute]
+        [Space]
         [Header("Events")]
         [SerializeField]
         private Event onMouseDownEvent;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Event onMouseEnterEvent;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Event onMouseExitEvent;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Event onTriggerStay2DEvent;
 

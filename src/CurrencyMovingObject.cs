@@ -11,7 +11,7 @@ namespace Solitaire
     public class CurrencyMovingObject : MovingObject
     {
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Currency currentCurrency;
 

@@ -13,7 +13,7 @@ namespace Solitaire
         [SerializeField]
         private string name;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private UnityEvent mainEvent;
 

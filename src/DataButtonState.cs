@@ -13,7 +13,7 @@ namespace Solitaire
         [SerializeField]
         private Image image;
 
-        [SpaceAttribute]
+        [Space]
         [Header("Sprites")]
         [SerializeField]
         private Sprite normal;

@@ -9,15 +9,15 @@ namespace Solitaire
     public class EventAlert
     {
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private string name;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private string text;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private bool isLocalizationKey;
 

@@ -14,18 +14,18 @@ namespace Solitaire
     {
         private static EventAlertSystemController instance;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private List<EventAlert> eventAlerts;
 
-        [SpaceAttribute][SerializeField] private GameObject alertWindowObject;
+        [Space][SerializeField] private GameObject alertWindowObject;
 
-        [SpaceAttribute][SerializeField] private TMP_Text alertWindowText;
+        [Space][SerializeField] private TMP_Text alertWindowText;
 
-        [SpaceAttribute][SerializeField] private Animator alertWindowAnimator;
+        [Space][SerializeField] private Animator alertWindowAnimator;
 
 
-        [SpaceAttribute]
+        [Space]
         [HideInInspector]
         private List<EventAlert> eventAlertsQueue = new List<EventAlert>();
 

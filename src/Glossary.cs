@@ -9,19 +9,19 @@ namespace Solitaire
     public class Glossary
     {
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private string name;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private int id;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private List<string> keys = new List<string>();
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private List<string> values = new List<string>();
 

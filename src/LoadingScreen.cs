@@ -14,27 +14,27 @@ namespace Solitaire
         private static LoadingScreen instance;
         AsyncOperation asyncLoading;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private float animationTime = 2.5f;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Animator animator;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private float destroyTime = 0.25f;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private bool loading;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private GameObject loadingObject;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Image progressImage;
 

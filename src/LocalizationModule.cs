@@ -36,7 +36,7 @@ namespace Solitaire
                 localizableText = value;
             }
         }
-        public bool ToLowe
+        public bool ToLower
         {
             get
             {
@@ -62,7 +62,7 @@ namespace Solitaire
         {
             var text = Localizator.GetText(Key);
             // Despite the flag's name, this uppercases the text.
-            if (ToLowe)text = text.ToUpper();
+            if (ToLower)text = text.ToUpper();
             if(LocalizableText != null)LocalizableText.SetText(text);
         }
         #endregion

@@ -17,7 +17,7 @@ namespace Solitaire
         [SerializeField]
         private List<LogoObject> logos;
 
-        [SpaceAttribute]
+        [Space]
         [SerializeField]
         private Image currentImage;
         public Sprite CurrentLogo
