@@ -278,10 +278,10 @@ namespace Solitaire
 
         public void Initialize()
         {
-            XmlDocument seralizableData = new XmlDocument();
+            XmlDocument xmlDocument = new XmlDocument();
             // Clearing the resolver stops the document from fetching external entities or DTDs
             // while it loads.
-            seralizableData.XmlResolver = null;
+            xmlDocument.XmlResolver = null;
 
             string path = Application.dataPath + "/Resources/Game.xml";
 
@@ -301,7 +301,7 @@ namespace Solitaire
 
             try
             {
-                seralizableData.Load(path);
+                xmlDocument.Load(path);
 
             }
             catch
@@ -310,12 +310,12 @@ namespace Solitaire
                 // load, including malformed XML, ends up here rather than propagating.
                 TextAsset textAsset = (TextAsset)Resources.Load("Game");
 
-                seralizableData.LoadXml(textAsset.text);
+                xmlDocument.LoadXml(textAsset.text);
             }
 
             // The root is taken as FirstChild, so the file must begin directly with the element;
             // an XML declaration or comment first would make this cast fail.
-            xmlElement = (XmlElement)seralizableData.FirstChild;
+            xmlElement = (XmlElement)xmlDocument.FirstChild;
 
             // GetAttribute returns an empty string when the attribute is absent, so Language is
             // never null after this.
