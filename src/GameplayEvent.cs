@@ -227,7 +227,7 @@ namespace Solitaire
 
         /// <summary>
         /// Removing a handler that was never added leaves the delegate unchanged; removing the last
-        /// real handler leaves only the empty EmptyHandler.
+        /// real handler leaves only EmptyHandler.
         /// </summary>
         public void RemoveEvent(object delegateEvent)
         {
